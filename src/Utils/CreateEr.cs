@@ -1,0 +1,30 @@
+using QRCoder;
+
+using System;
+using System.Drawing;
+using System.Windows.Interop;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace daltelor.Utils
+{
+    internal class CreateEr
+    {
+        public static ImageSource Create(string url)
+
+        {
+
+            QRCodeGenerator qrGenerator = new QRCodeGenerator();
+            QRCodeData qrCodeData = qrGenerator.CreateQrCode(url, QRCodeGenerator.ECCLevel.Q);
+            QRCode qrCode = new QRCode(qrCodeData);
+            Bitmap qrCodeImage = qrCode.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White, null, 15, 6, true);
+
+            IntPtr hbitmap = qrCodeImage.GetHbitmap();
+            ImageSource img = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+
+            return img;
+        }
+        
+        
+    }
+}
