@@ -76,7 +76,7 @@ namespace daltelor.Api
         /// Returns the first non-null value of the property across the query results; any exception
         /// or an empty result yields "未知".
         /// </summary>
-        private static string GetWMIValue(string className, string propertyName)
+        internal static string GetWMIValue(string className, string propertyName)
         {
             try
             {

@@ -1,14 +1,9 @@
-using BaiduSDK.AIPhotoCrop;
-using HandyControl.Tools;
 using NPOI.POIFS.Properties;
 using System.Net.Http;
 using System.Threading.Tasks;
 using daltelor.Common;
-using daltelor.model;
 using Newtonsoft.Json.Linq;
-using Snowplow.Tracker.Model.Event;
 using static QRCoder.PayloadGenerator;
-using daltelor.UserControls.Search;
 
 namespace daltelor.Api
 {

@@ -1,5 +1,4 @@
 using daltelor.Common;
-using daltelor.Model;
 using daltelor.Utils;
 using HandyControl.Controls;
 using Newtonsoft.Json;
@@ -321,6 +320,7 @@ namespace daltelor.Api
             return "";
         }
 
+        public delegate void MyDelegate(string message);
         public static event MyDelegate MyEvent;
         public static event MyDelegate MyEvent1012;
         public static event MyDelegate MyEvent1013;

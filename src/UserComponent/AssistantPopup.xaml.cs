@@ -4,7 +4,6 @@ using daltelor.Models;
 using daltelor.Utils;
 using daltelor.ViewModels;
 using HandyControl.Controls;
-using HandyControl.Tools.Extension;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.ObjectModel;

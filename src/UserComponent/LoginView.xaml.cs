@@ -14,7 +14,6 @@ using QRCoder;
 using System.Windows.Threading;
 using daltelor.Api;
 using daltelor.Common;
-using daltelor.Mor;
 using daltelor.Utils;
 
 namespace daltelor.UserComponent

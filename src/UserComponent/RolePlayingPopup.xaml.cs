@@ -1,6 +1,5 @@
 using daltelor.Models;
 using HandyControl.Controls;
-using HandyControl.Tools.Command;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.ObjectModel;

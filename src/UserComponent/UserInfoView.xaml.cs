@@ -11,7 +11,6 @@ using daltelor.Common;
 using daltelor.Models;
 using daltelor.Utils;
 using daltelor.ViewModels;
-using HandyControl.Tools.Extension;
 using Newtonsoft.Json.Linq;
 using static daltelor.Common.APP;
 

@@ -30,7 +30,7 @@ namespace daltelor.ViewModels
         private async void InitCouponDatas()
         {
             // 获取优惠券信息
-            var infos = await RequestApi.GetCouponInfo();
+            var infos = await RequestApi.GetCouponInfo(null);
             if (infos != null)
             {
                 // Only the first coupon entry is used; an empty "coupo" array makes the index

@@ -3,15 +3,11 @@ using daltelor.Models;
 using daltelor.Utils;
 using daltelor.Views;
 using HandyControl.Controls;
-using HandyControl.Data;
-using HandyControl.Tools.Extension;
-using HandyControl.Tools;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using daltelor.Properties;
 
 namespace daltelor.ViewModels
 {

@@ -10,9 +10,6 @@ using System.Windows.Threading;
 
 using daltelor.ViewModels;
 using daltelor.Models;
-using HandyControl.Tools.Extension;
-using static daltelor.Utils.HuiDongMao;
-using daltelor.Common.MsgConctrol;
 
 
 namespace daltelor.Views

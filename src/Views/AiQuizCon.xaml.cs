@@ -1,11 +1,9 @@
 using HandyControl.Controls;
-using HandyControl.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using daltelor.Api;
 using daltelor.Common;
 using daltelor.Models;
-using daltelor.Properties;
 using daltelor.Utils;
 using daltelor.ViewModels;
 using System;

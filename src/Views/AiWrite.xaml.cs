@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using daltelor.Api;
 using daltelor.Views;
 using daltelor.Common;
-using daltelor.Properties;
 using daltelor.Utils;
 using Snowplow.Tracker;
 using System;

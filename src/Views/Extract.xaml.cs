@@ -18,7 +18,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
 using static daltelor.Api.NewRequestApi;
-using static daltelor.Utils.HttpUtil;
 using Button = System.Windows.Controls.Button;
 using MessageBox = System.Windows.MessageBox;
 using Page = System.Windows.Controls.Page;

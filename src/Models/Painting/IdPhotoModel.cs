@@ -1,5 +1,4 @@
 using daltelor.Common;
-using HandyControl.Tools.Extension;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 

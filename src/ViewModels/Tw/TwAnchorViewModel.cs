@@ -40,7 +40,7 @@ namespace daltelor.ViewModels.Tw
             String collection = UserInfo.GetSettingString("collection");
 
             // 获取配音员数据
-            var anchorDatas = await RequestApi.GetAnchorDetailTuiWen();
+            var anchorDatas = await RequestApi.GetAnchorDetailTuiWen(null);
             // Throws if the response is null or has no "anchors" array.
             foreach (JObject anchorData in (JArray)anchorDatas["anchors"])
             {
@@ -140,7 +140,7 @@ namespace daltelor.ViewModels.Tw
             AnchorTpyesDatas.Add(new TwAnchorTpyeModel("", "收藏", "", "", collectionAnchor));
 
             // 获取分类数据
-            var anchorTypeDatas = await RequestApi.GetAnchorTypeTuiWen();
+            var anchorTypeDatas = await RequestApi.GetAnchorTypeTuiWen(null);
             foreach (var anchorType in (JArray)anchorTypeDatas["items"])
             {
                 var groupedData = from item in AnchorDatas

@@ -26,7 +26,7 @@ namespace daltelor.ViewModels.Tw
 
         private async Task InitBackgroundMusicData()
         {
-            var ResponseBgmDatas = await RequestApi.QueryOnlineMusicList();
+            var ResponseBgmDatas = await RequestApi.QueryOnlineMusicList(null);
             // A missing "items" array gives null and nothing is added, but a null response throws
             // on this line.
             JArray bgmDatas = (JArray)ResponseBgmDatas["items"];

@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using daltelor.Api;
 using System.Threading.Tasks;
-using static daltelor.Common.Tw.CheckBoxAee;
 
 
 namespace daltelor.ViewModels.Tw

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
-using static daltelor.Common.Tw.CheckBoxAee;
 
 namespace daltelor.ViewModels.Tw
 {

@@ -3,7 +3,6 @@ using daltelor.Common;
 using daltelor.Models.Ppt;
 using daltelor.Utils;
 using daltelor.ViewModels.Ppt;
-using HandyControl.Data;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -16,7 +16,6 @@ using daltelor.Common;
 using daltelor.Models.Ppt;
 using daltelor.Utils;
 using daltelor.ViewModels.Ppt;
-using HandyControl.Data;
 using Microsoft.Win32;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;

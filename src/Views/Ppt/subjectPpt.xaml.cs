@@ -1,6 +1,5 @@
 using daltelor.Api;
 using daltelor.Common;
-using daltelor.Models.Common;
 using daltelor.Models.Ppt;
 using daltelor.Utils;
 using daltelor.ViewModels.Ppt;

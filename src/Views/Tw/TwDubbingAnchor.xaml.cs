@@ -2,7 +2,6 @@ using daltelor.Common.Tw;
 using daltelor.Models.Tw;
 using daltelor.Utils;
 using daltelor.ViewModels.Tw;
-using HandyControl.Tools.Extension;
 using Newtonsoft.Json.Linq;
 using QRCoder;
 using System;

@@ -26,7 +26,7 @@ namespace daltelor.Views.Tw
         public List<string> shotids = new List<string>();
         public List<TwFootageResourceMode> _chooseeFootageResourceList { get; set; } = new List<TwFootageResourceMode>();
         public ObservableCollection<TwGoodthingMixCutFootageType> _goodthingMixCutFootageType { get; set; } = new();
-        public List<FootageResourceMode> _footageResourceList { get; set; } = new();
+        public List<TwFootageResourceMode> _footageResourceList { get; set; } = new();
 
         private MainWindow _mainWindow =
             Application.Current.Windows.Cast<Window>().FirstOrDefault(window => window is MainWindow) as MainWindow;
@@ -142,7 +142,7 @@ namespace daltelor.Views.Tw
                 }
                 // _footageResourceList and _goodthingMixCutFootageType are filled in the same
                 // order, so index i in each refers to the same category.
-                _footageResourceList.Add(new FootageResourceMode(item.footageid, new string[] { }));
+                _footageResourceList.Add(new TwFootageResourceMode(item.footageid, new string[] { }));
                 _goodthingMixCutFootageType.Add(new TwGoodthingMixCutFootageType(item.sampleid, item.footageid, item.name, footageSamples));
             }
 
@@ -202,7 +202,7 @@ namespace daltelor.Views.Tw
                 {
                     footageSamples.Add(new TwGoodthingMixCutFootageSample(item_.resourceid, item_.name, item_.coverurl, item_.videourl, false));
                 }
-                _footageResourceList.Add(new FootageResourceMode(item.footageid, new string[] { }));
+                _footageResourceList.Add(new TwFootageResourceMode(item.footageid, new string[] { }));
                 _goodthingMixCutFootageType.Add(new TwGoodthingMixCutFootageType(item.sampleid, item.footageid, item.name, footageSamples));
             }
 

@@ -21,9 +21,9 @@ namespace daltelor.Views.Tw
     /// <summary>
     /// Pairs one footage id with the resource ids that belong to it.
     /// </summary>
-    public class FootageResourceMode
+    public class TwFootageResourceMode
     {
-        public FootageResourceMode(string footageid, string[] resourceid)
+        public TwFootageResourceMode(string footageid, string[] resourceid)
         {
             this.footageid = footageid;
             this.resourceid = resourceid;

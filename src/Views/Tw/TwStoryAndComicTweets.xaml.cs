@@ -5,7 +5,6 @@ namespace daltelor.Views.Tw
     using daltelor.Models.Tw;
     using daltelor.Utils;
     using daltelor.ViewModels.Tw;
-    using HandyControl.Data;
     using Microsoft.Win32;
     using Newtonsoft.Json.Linq;
     using System;

@@ -1,9 +1,7 @@
 using Newtonsoft.Json.Linq;
 using daltelor.Api;
 using daltelor.Common;
-using daltelor.Common.Ai;
 using daltelor.Common.Tw;
-using daltelor.Models.Ai;
 using daltelor.Models.Tw;
 using daltelor.Utils;
 using System;

@@ -2,7 +2,6 @@ using daltelor.Api;
 using daltelor.Common;
 using daltelor.Common.Tw;
 using daltelor.Models.Tw;
-using daltelor.Models.Video;
 using daltelor.Utils;
 using daltelor.ViewModels.Tw;
 using Newtonsoft.Json;

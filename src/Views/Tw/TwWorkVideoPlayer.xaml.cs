@@ -1,4 +1,3 @@
-using daltelor.Models.DouYin;
 using daltelor.Models.Tw;
 using daltelor.Utils;
 using System;

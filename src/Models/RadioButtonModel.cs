@@ -1,0 +1,33 @@
+using daltelor.Common;
+
+namespace daltelor.Models
+{
+    /// <summary>
+    /// 写作页面的单选项：type 是显示并发送的文字，value 是选项的值。
+    /// 重新打开作品时代码会改 isChecked，所以它会通知界面。
+    /// </summary>
+    public class RadioButtonModel : ViewModelBase
+    {
+        public string value { get; set; }
+        public string type { get; set; }
+
+        // 是否选中
+        private bool _isChecked;
+        public bool isChecked
+        {
+            get => _isChecked;
+            set
+            {
+                _isChecked = value;
+                onPropertyChanged();
+            }
+        }
+
+        public RadioButtonModel(string value, string type, bool isChecked)
+        {
+            this.value = value;
+            this.type = type;
+            this.isChecked = isChecked;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+namespace daltelor.ViewModels.Ppt
+{
+    /// <summary>
+    /// 内置的PPT模板目录：templateDatas 是全部模板，templateTyps 是模板分类，
+    /// templateTypeNDatas 是分类 code 为 N 的模板（N 为 1、2、4 … 256），都是 JSON 数组。
+    /// </summary>
+    public partial class PptCommonDate
+    {
+        public static string templateDatas = """
+            [{"id": "1001", "fileName": "商务汇报.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "1", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1002", "fileName": "企业介绍.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "1", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1003", "fileName": "教学课件.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "2", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1004", "fileName": "读书分享.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "2", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1005", "fileName": "年终总结.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "4", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1006", "fileName": "项目复盘.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "4", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1007", "fileName": "工作计划.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "8", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1008", "fileName": "创业计划书.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "8", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1009", "fileName": "营销方案.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "16", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1010", "fileName": "品牌推广.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "16", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1011", "fileName": "毕业答辩.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "32", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1012", "fileName": "开题报告.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "32", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1013", "fileName": "科技产品发布.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "64", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1014", "fileName": "人工智能介绍.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "64", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1015", "fileName": "简约通用.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "128", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1016", "fileName": "极简白色.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "128", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1017", "fileName": "个人简历.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "256", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1018", "fileName": "活动策划.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "256", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateTyps = """
+            [{"id": "1", "parentCode": "0", "code": "1", "power": "0", "name": "商务", "status": "1", "createTime": "", "updateTime": ""}, {"id": "2", "parentCode": "0", "code": "2", "power": "1", "name": "教育", "status": "1", "createTime": "", "updateTime": ""}, {"id": "3", "parentCode": "0", "code": "4", "power": "2", "name": "总结", "status": "1", "createTime": "", "updateTime": ""}, {"id": "4", "parentCode": "0", "code": "8", "power": "3", "name": "计划", "status": "1", "createTime": "", "updateTime": ""}, {"id": "5", "parentCode": "0", "code": "16", "power": "4", "name": "营销", "status": "1", "createTime": "", "updateTime": ""}, {"id": "6", "parentCode": "0", "code": "32", "power": "5", "name": "答辩", "status": "1", "createTime": "", "updateTime": ""}, {"id": "7", "parentCode": "0", "code": "64", "power": "6", "name": "科技", "status": "1", "createTime": "", "updateTime": ""}, {"id": "8", "parentCode": "0", "code": "128", "power": "7", "name": "简约", "status": "1", "createTime": "", "updateTime": ""}, {"id": "9", "parentCode": "0", "code": "256", "power": "8", "name": "其他", "status": "1", "createTime": "", "updateTime": ""}]
+            """;
+
+        public static string templateType1Datas = """
+            [{"id": "1001", "fileName": "商务汇报.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "1", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1002", "fileName": "企业介绍.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "1", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateType2Datas = """
+            [{"id": "1003", "fileName": "教学课件.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "2", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1004", "fileName": "读书分享.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "2", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateType4Datas = """
+            [{"id": "1005", "fileName": "年终总结.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "4", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1006", "fileName": "项目复盘.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "4", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateType8Datas = """
+            [{"id": "1007", "fileName": "工作计划.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "8", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1008", "fileName": "创业计划书.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "8", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateType16Datas = """
+            [{"id": "1009", "fileName": "营销方案.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "16", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1010", "fileName": "品牌推广.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "16", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateType32Datas = """
+            [{"id": "1011", "fileName": "毕业答辩.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "32", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1012", "fileName": "开题报告.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "32", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateType64Datas = """
+            [{"id": "1013", "fileName": "科技产品发布.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "64", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1014", "fileName": "人工智能介绍.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "64", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateType128Datas = """
+            [{"id": "1015", "fileName": "简约通用.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "128", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1016", "fileName": "极简白色.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "128", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+
+        public static string templateType256Datas = """
+            [{"id": "1017", "fileName": "个人简历.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "256", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}, {"id": "1018", "fileName": "活动策划.pptx", "cover": "/Assets/Images/Ppt/templateCover.png", "sizef": "16:9", "md5": "", "sizey": "", "applyType": "256", "coverLink": "", "status": "1", "appid": "", "prefixUrl": "", "downloadUrl": ""}]
+            """;
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for Aliyun OSS object storage (a server that can't be had here): a small working
+// object store that keeps each object under a local folder and hands back a file URI to it.
+using System;
+using System.IO;
+using System.Security.Cryptography;
+
+namespace Aliyun.OSS
+{
+    public class PutObjectResult
+    {
+        public string ETag { get; set; }
+    }
+
+    public class OssClient
+    {
+        /// <summary>Folder that holds the buckets; one sub-folder per endpoint.</summary>
+        public static string Root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "oss");
+
+        private readonly string endpoint;
+
+        public OssClient(string endpoint, string accessKeyId, string accessKeySecret)
+        {
+            this.endpoint = endpoint;
+        }
+
+        private string ObjectPath(string bucketName, string key)
+        {
+            return Path.Combine(Root, endpoint, bucketName, key.Replace('/', Path.DirectorySeparatorChar));
+        }
+
+        public PutObjectResult PutObject(string bucketName, string key, string fileToUpload)
+        {
+            string target = ObjectPath(bucketName, key);
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(fileToUpload, target, true);
+            using var stream = File.OpenRead(target);
+            return new PutObjectResult { ETag = Convert.ToHexString(MD5.HashData(stream)) };
+        }
+
+        public Uri GeneratePresignedUri(string bucketName, string key)
+        {
+            string target = ObjectPath(bucketName, key);
+            if (!File.Exists(target))
+                throw new FileNotFoundException("No such object: " + bucketName + "/" + key, target);
+            return new Uri(target);
+        }
+    }
+}
