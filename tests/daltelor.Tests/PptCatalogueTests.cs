@@ -1,0 +1,38 @@
+using daltelor.Models.Ppt;
+using daltelor.ViewModels.Ppt;
+using Xunit;
+
+namespace daltelor.Tests;
+
+/// <summary>The bundled PPT template catalogue as the PPT pages' view models read it.</summary>
+public class PptCatalogueTests
+{
+    [Fact]
+    public void CatalogueFillsAllTemplatesHotTemplatesAndEveryTypeList()
+    {
+        var vm = new CommonViewModel();
+        Assert.Equal(12, vm.hotTemplateList.Count);
+        Assert.Equal(vm.templateList.Take(12).Select(t => t.id), vm.hotTemplateList.Select(t => t.id));
+
+        // list N holds the templates of type code 2^(N-1)
+        var lists = new[] { vm.templateTypeData1List, vm.templateTypeData2List, vm.templateTypeData3List,
+            vm.templateTypeData4List, vm.templateTypeData5List, vm.templateTypeData6List,
+            vm.templateTypeData7List, vm.templateTypeData8List, vm.templateTypeData9List };
+        Assert.Equal(lists.Length, vm.templateTypeList.Count);
+        for (int n = 0; n < lists.Length; n++)
+        {
+            string code = (1 << n).ToString();
+            Assert.Contains(vm.templateTypeList, t => t.code == code);
+            Assert.NotEmpty(lists[n]);
+            Assert.All(lists[n], t => Assert.Equal(code, t.applyType));
+            Assert.All(lists[n], t => Assert.Contains(vm.templateList, a => a.id == t.id && a.fileName == t.fileName));
+        }
+        Assert.Equal(vm.templateList.Count, lists.Sum(l => l.Count));
+
+        // the other two PPT pages read the same catalogue
+        var template = new PptTemplateViewModel();
+        var document = new PptDocumentViewModel();
+        Assert.Equal(vm.templateList.Select(t => t.id), template.templateList.Select(t => t.id));
+        Assert.Equal(vm.templateTypeData9List.Select(t => t.id), document.templateTypeData9List.Select(t => t.id));
+    }
+}
