@@ -128,7 +128,7 @@ namespace daltelor
                     // Looks up the already-created main window, because the update prompts are
                     // methods on it; the lookup finds nothing if no MainWindow is open yet.
                     MainWindow _mainWindow = Application.Current.Windows.Cast<Window>().FirstOrDefault(window => window is MainWindow) as MainWindow;
-                    if (GrayControl["TxRecordID"] != null)
+                    if (GrayControl["newversioncode"] != null)
                     {
                         string newversioncode = (GrayControl["newversioncode"]).ToString();
                         // The value is expected as "version|flag", for example "1.6.0|1", where a

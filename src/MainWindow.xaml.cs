@@ -1476,6 +1476,7 @@ namespace daltelor
         //终端展示
         private void ShowAppletPopup(object sender, System.Windows.Input.MouseEventArgs e)
         {
+            this.SamllImage.Source = new BitmapImage(new Uri(APP.SamllImage, UriKind.Relative));
             this.showAppletPopup.IsOpen = false;
             this.showAppletPopup.IsOpen = true;
         }
@@ -1487,6 +1488,7 @@ namespace daltelor
         //客服微信展示
         private void ShowServeWechatPopup(object sender, System.Windows.Input.MouseEventArgs e)
         {
+            this.KefuImage.Source = new BitmapImage(new Uri(APP.KefuImage));
             this.showServeWechatPopup.IsOpen = false;
             this.showServeWechatPopup.IsOpen = true;
         }
@@ -1616,7 +1618,7 @@ namespace daltelor
                 saveFileDialog.AddExtension = true;
                 saveFileDialog.DefaultExt = "pptx";
                 saveFileDialog.Filter = "PPT文件|*.pptx";
-                saveFileDialog.FileName = pptName + ".pptx";
+                saveFileDialog.FileName = fileName + ".pptx";
                 if (saveFileDialog.ShowDialog() == false)
                 {
                     return;
@@ -1641,7 +1643,7 @@ namespace daltelor
                 saveFileDialog.AddExtension = true;
                 saveFileDialog.DefaultExt = "pdf";
                 saveFileDialog.Filter = "PDF文件|*.pdf";
-                saveFileDialog.FileName = pptName + ".pdf";
+                saveFileDialog.FileName = fileName + ".pdf";
                 if (saveFileDialog.ShowDialog() == false)
                 {
                     return;
@@ -1667,7 +1669,7 @@ namespace daltelor
                 saveFileDialog.AddExtension = true;
                 saveFileDialog.DefaultExt = format;
                 saveFileDialog.Filter = "PPT图片文件|*." + format;
-                saveFileDialog.FileName = pptName + "." + format;
+                saveFileDialog.FileName = fileName + "." + format;
                 if (saveFileDialog.ShowDialog() == false)
                 {
                     return;

@@ -322,13 +322,13 @@ namespace daltelor.Api
 
                 if (result_["code"].ToString() != "0")
                 {
-                    if (result_["message"].ToString().Contains("接口内部")) return null;
-                    if (result_["message"].ToString().Contains("非会员") || result_["message"].ToString().Contains("不足"))
+                    if (result_["msg"].ToString().Contains("接口内部")) return null;
+                    if (result_["msg"].ToString().Contains("非会员") || result_["msg"].ToString().Contains("不足"))
                     {
                         _mainWindow.ClickVip(null, null);
                         return null;
                     }
-                    MessageBox.Show(result_["message"].ToString());
+                    MessageBox.Show(result_["msg"].ToString());
                     return null;
                 }
                 // The cast throws if data is not an array, which is caught and turns into null.

@@ -13,7 +13,7 @@ namespace daltelor.Common
         public static Double WindowWidth = 0;
         public static Double WindowHeight = 0;
         /// <summary>
-        /// The string "0" means output continues. Other code sets it to stop streaming.
+        /// "1" while a stream is being read; setting "0" stops the stream at its next line.
         /// </summary>
         public static String BreakeOutPut = "0"; // 是否中断输出
         public static String WebAIWrite = "http://www.writer.example/";

@@ -121,7 +121,7 @@ namespace daltelor.UserComponent
                 // is left as it was and the placeholder panel is shown instead.
                 if(result["history"].ToString() == ""){
                     chooseOneOfTheConsumptionRecords.Visibility = Visibility.Visible;
-                    visibilityRecordsOfConsumption.Visibility = Visibility.Visible;
+                    visibilityRecordsOfConsumption.Visibility = Visibility.Hidden;
                     return ;
                 }
                 foreach (JObject jo in result["history"])

@@ -549,8 +549,9 @@ namespace daltelor.UserComponent
         {
             vip.Visibility = Visibility.Visible;
             coupon.Visibility = Visibility.Collapsed;
-            // info is not reset here, so the code is for the plan chosen before unless info was
-            // already the first plan.
+            // The coupon applies to the first plan, so the code is asked for that plan.
+            info = model.VipInfoModels[0];
+            selectProductIndex = info.index;
             SelectedLifetime();
             this.DataContext = model;
             ClickPay();
