@@ -48,7 +48,7 @@ namespace daltelor.UserComponent
             InitializeComponent();
             this.Loaded += AssistantPopup_Loaded;
             // Streamed chunks arrive through this static event.
-            NewRequest.MyEvent14012 += new NewRequest.MyDelegate(MyClass_MyEvent);
+            NewRequest.MyEvent140122 += new NewRequest.MyDelegate(MyClass_MyEvent);
         }
 
 
@@ -253,7 +253,7 @@ namespace daltelor.UserComponent
             isWriting = true;
 
 
-            String  results = await NewRequestApi.ChatApi2(param, "");
+            String  results = await NewRequestApi.ChatApi2(param, "2");
 
  
 

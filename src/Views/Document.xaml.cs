@@ -57,10 +57,6 @@ namespace daltelor.Views
             this.DataContext = this.viewModel;
             this.Title.Text = model.title;
             ChooseMenuList();
-           
-            // The subscription is made on a static event, so it keeps this control reachable and
-            // receiving chunks until it is removed.
-            NewRequest.MyEvent14038 += MyClass_MyEvent;
 
             this.Loaded += Document_Loaded;
         }
@@ -1121,7 +1117,16 @@ namespace daltelor.Views
             currentIndex = 0;
             // The returned value is not used; the text arrives through `MyClass_MyEvent` while the
             // stream runs.
-            string results = await NewRequestApi.magicChatStream(param);
+            // 只在自己发起的这次请求期间接收流式回答
+            NewRequest.MyEvent14038 += MyClass_MyEvent;
+            try
+            {
+                string results = await NewRequestApi.magicChatStream(param);
+            }
+            finally
+            {
+                NewRequest.MyEvent14038 -= MyClass_MyEvent;
+            }
             
         }
 
@@ -1316,6 +1321,7 @@ namespace daltelor.Views
 
         void initGongshi(string value)
         {
+            gs = value;
             // Exactly one entry ends up checked when `value` matches a type, and none when it does
             // not. The radio buttons follow through their `isChecked` binding.
             for (int i = 0; i < viewModel.Gongshi.Count; i++)

@@ -172,7 +172,7 @@ namespace daltelor.Views
 
                     if (worksList_.Count == 0)
                     {
-                        empty.Visibility = Visibility.Visible;
+                        empty2.Visibility = Visibility.Visible;
                         worksLists.Visibility = Visibility.Collapsed;
                         showReNamePopup.Visibility = Visibility.Collapsed;
                         return;
@@ -232,7 +232,7 @@ namespace daltelor.Views
             if (result != null)
             {
                 MessageBox.Show("重命名成功！");
-                empty.Visibility = Visibility.Collapsed;
+                empty2.Visibility = Visibility.Collapsed;
                 worksLists.Visibility = Visibility.Visible;
                 showReNamePopup.Visibility = Visibility.Collapsed;
                 SearchWorks();
@@ -348,16 +348,16 @@ namespace daltelor.Views
                 JObject result = (JObject)await NewRequestApi.pptGenerateFile(param);
                 if (result["code"].ToString() == "400")
                 {
-                    empty.Visibility = Visibility.Visible;
-                    worksLists.Visibility = Visibility.Collapsed;
+                    pptEmpty.Visibility = Visibility.Visible;
+                    pptScroll.Visibility = Visibility.Collapsed;
                     PPTResult.Visibility = Visibility.Collapsed;
                     _mainWindow.CloseWebView2Loading();
                     return;
                 }
                 if (result["code"].ToString() != "200")
                 {
-                    empty.Visibility = Visibility.Visible;
-                    worksLists.Visibility = Visibility.Collapsed;
+                    pptEmpty.Visibility = Visibility.Visible;
+                    pptScroll.Visibility = Visibility.Collapsed;
                     PPTResult.Visibility = Visibility.Collapsed;
                     _mainWindow.CloseWebView2Loading();
                     System.Windows.MessageBox.Show(result["message"].ToString());

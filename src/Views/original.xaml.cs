@@ -230,9 +230,9 @@ namespace daltelor.Views
                     writingModel.question = "文案改写";
                 }
 
-                // Stored as "content|intensity|type"; ChooseOriginalModel reads parts 0 and 2
-                // back. A '|' inside the text would shift these parts.
-                writingModel.conditions = text + "|" + gxcd + "|" + APP.ChangeType;
+                // Stored as "input|intensity|type"; ChooseOriginalModel reads parts 0 and 2
+                // back. A '|' inside the input would shift these parts.
+                writingModel.conditions = inputText.Text + "|" + gxcd + "|" + APP.ChangeType;
                 writingModel.type = 1;
                 writingModel.createTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 if (!SqliteHelperUtil.Instance.isSaveModel(writingModel))

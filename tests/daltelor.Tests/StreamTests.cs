@@ -37,4 +37,49 @@ public class StreamTests
         Assert.Equal("bdStream", (string)call.Body["cmd"]);
         Assert.Equal("写一首诗", (string)call.Body["param"]!["content"]);
     }
+
+    private static string Line(object reply) => "data:" + JObject.FromObject(reply).ToString(Newtonsoft.Json.Formatting.None);
+
+    /// <summary>Each writing job's stream reaches only its own event.</summary>
+    [Fact]
+    public async Task EachChatStreamReachesOnlyItsOwnEvent()
+    {
+        var jobs = new (string name, Func<Task> run, Action<NewRequest.MyDelegate> on, Action<NewRequest.MyDelegate> off)[]
+        {
+            ("role-play", () => NewRequestApi.ChatApi2(new JObject { ["content"] = "你好" }, "1"), h => NewRequest.MyEvent140121 += h, h => NewRequest.MyEvent140121 -= h),
+            ("assistant", () => NewRequestApi.ChatApi2(new JObject { ["content"] = "你好" }, "2"), h => NewRequest.MyEvent140122 += h, h => NewRequest.MyEvent140122 -= h),
+            ("template", () => NewRequestApi.magicChatStream(new JObject { ["promptId"] = "196" }), h => NewRequest.MyEvent14038 += h, h => NewRequest.MyEvent14038 -= h),
+            ("rewrite", () => NewRequestApi.pseudoBd(new JObject { ["content"] = "原文" }), h => NewRequest.MyEvent14019 += h, h => NewRequest.MyEvent14019 -= h),
+            ("senior rewrite", () => NewRequestApi.pseudoMaxBd(new JObject { ["content"] = "原文" }), h => NewRequest.MyEvent14019 += h, h => NewRequest.MyEvent14019 -= h),
+        };
+        var quiz = new List<string>();
+        NewRequest.MyDelegate quizHandler = m => quiz.Add(m);
+        NewRequest.MyEvent14012 += quizHandler;
+        try
+        {
+            foreach (var job in jobs)
+            {
+                var (got, _) = await Stream(new[] { Line(new { code = "0", msg = "SUCCESS", data = job.name }), Line(new { code = "0", msg = "SUCCESS", data = "" }) },
+                    job.on, job.off, job.run);
+                Assert.Equal(new[] { job.name, "|" }, got);
+            }
+        }
+        finally { NewRequest.MyEvent14012 -= quizHandler; }
+        Assert.Empty(quiz);
+    }
+
+    /// <summary>The stream's error lines end the answer with a message the page shows.</summary>
+    [Fact]
+    public async Task StreamErrorLinesEndTheAnswerWithTheReason()
+    {
+        async Task<List<string>> Run(params string[] lines) => (await Stream(lines,
+            h => NewRequest.MyEvent14038 += h, h => NewRequest.MyEvent14038 -= h,
+            () => NewRequestApi.magicChatStream(new JObject()))).got;
+
+        Assert.Equal(new[] { "次数已用完|" }, await Run(Line(new { code = "200302", msg = "次数已用完" }), Line(new { code = "0", msg = "SUCCESS", data = "不会到达" })));
+        Assert.Equal(new[] { "服务繁忙|" }, await Run(Line(new { code = "500", msg = "", data = new { outputContent = "服务繁忙" } })));
+        Assert.Equal(new[] { "[赌博  诈骗  ]内容不合规|" }, await Run(Line(new { code = "AW-200100", msg = "内容不合规", data = new { illegalTexts = new[] { "赌博", "诈骗" } } })));
+        Assert.Equal(new[] { "包含敏感词赌博  |" }, await Run(Line(new { code = "AW-200100", msg = "", data = new { illegalTexts = new[] { "赌博" } } })));
+        Assert.Equal(new[] { "使用频繁，稍后再试|" }, await Run("<html>", "<body>502</body>"));
+    }
 }

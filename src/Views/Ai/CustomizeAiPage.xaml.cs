@@ -44,7 +44,7 @@ namespace daltelor.Views.Ai
         private string zdyLanugh = "中文";
         private string jihua = "日报";
         private string zhongcao = "通用";
-        private string xmtConteng = "";
+        private string xmtConteng = "公众号文章的灵感";
         private string cuisines = "鲁菜";
         private string poesy = "讽刺诗";
         private string notifyTarget = "公司员工";
@@ -73,9 +73,6 @@ namespace daltelor.Views.Ai
             InitializeComponent();
             viewModel = new CustomizeAiPageViewModel();
             this.DataContext = viewModel;
-            // The handler is attached in the constructor, so every instance of this page receives
-            // every streamed chunk for as long as the event source holds it.
-            NewRequest.MyEvent14038 += new NewRequest.MyDelegate(MyClass_MyEvent);
             this.Loaded += CustomizeAiPage_Loaded;
         }
 
@@ -1203,7 +1200,6 @@ namespace daltelor.Views.Ai
                     return;
                 }
                 // This template sends a keyed "conditionsMap" instead of a positional array.
-                // xmtConteng starts empty until a content-type radio button is clicked.
                 condictionMap.Add("content", xmtConteng);
                 condictionMap.Add("tone", zdyStyle);
                 condictionMap.Add("language", zdyLanugh);
@@ -1984,7 +1980,6 @@ namespace daltelor.Views.Ai
                 content.Add(this.zc_shenfen.Text);
                 content.Add(this.zc_num.Text);
                 param.Add("conditions", content);
-                // The same prompt id, 254, is also sent for "年度总结".
                 param.Add("promptId", "254");
                 writingModel.conditions = zdyLanugh + "|" + zdyStyle + "|" + this.zc_huodongchangjing.Text + "|" + this.zc_shenfen.Text + "|" + this.zc_num.Text;
             }
@@ -2096,7 +2091,7 @@ namespace daltelor.Views.Ai
                 content.Add(this.zj_job.Text);
                 content.Add(this.zj_num.Text);
                 param.Add("conditions", content);
-                param.Add("promptId", "254");
+                param.Add("promptId", "196");
                 writingModel.conditions = this.zj_Year.Text + "|" + this.zj_job.Text + "|" + this.zj_num.Text;
             }
             else if (title == "主持稿")
@@ -2126,7 +2121,6 @@ namespace daltelor.Views.Ai
                 content.Add(this.zc_liucheng.Text);
                 content.Add(this.zc_zhuciren.Text);
                 param.Add("conditions", content);
-                // The same prompt id, 253, is also sent for "期末总结".
                 param.Add("promptId", "253");
                 writingModel.conditions = this.zc_changjing.Text + "|" + this.zc_subject.Text + "|" + this.zc_liucheng.Text + "|" + this.zc_zhuciren.Text;
             }
@@ -2151,7 +2145,7 @@ namespace daltelor.Views.Ai
                 content.Add(this.qm_content.Text);
                 content.Add(this.qm_num.Text);
                 param.Add("conditions", content);
-                param.Add("promptId", "253");
+                param.Add("promptId", "255");
                 writingModel.conditions = this.qm_shenfen.Text + "|" + this.qm_content.Text + "|" + this.qm_num.Text;
             }
             else if (title == "放假通知")
@@ -2178,7 +2172,6 @@ namespace daltelor.Views.Ai
                 content.Add(this.fj_notifier.Text);
                 content.Add(this.fj_time.Text);
                 param.Add("conditions", content);
-                // The same prompt id, 256, is also sent for "节目串词".
                 param.Add("promptId", "256");
                 writingModel.conditions = notifyTarget + "|" + this.fj_yuanyin.Text + "|" + this.fj_notifier.Text + "|" + this.fj_time.Text;
             }
@@ -2197,7 +2190,7 @@ namespace daltelor.Views.Ai
                 content.Add(this.jm_subject.Text);
                 content.Add(this.jm_content.Text);
                 param.Add("conditions", content);
-                param.Add("promptId", "256");
+                param.Add("promptId", "257");
                 writingModel.conditions = this.jm_subject.Text + "|" + this.jm_content.Text;
             }
             // The mask is shown and the buttons are disabled only after validation passes. A
@@ -2213,13 +2206,22 @@ namespace daltelor.Views.Ai
             currentIndex = 0;
             // The returned value is not used. The generated text arrives through MyClass_MyEvent,
             // and the timer started below reveals it as it comes in.
-            var results = await NewRequestApi.magicChatStream(param);
+            // 只在自己发起的这次请求期间接收流式回答
+            NewRequest.MyEvent14038 += MyClass_MyEvent;
+            try
+            {
+                var results = await NewRequestApi.magicChatStream(param);
+            }
+            finally
+            {
+                NewRequest.MyEvent14038 -= MyClass_MyEvent;
+            }
             StartAnmiton();
         }
 
         /// <summary>
-        /// This handles each streamed chunk raised through NewRequest.MyEvent14038. It is
-        /// subscribed once per page instance in the constructor and never removed.
+        /// This handles each streamed chunk raised through NewRequest.MyEvent14038 for the request
+        /// this page started; StratMake subscribes it only while that request runs.
         /// </summary>
         private void MyClass_MyEvent(string message)
         {
@@ -2319,9 +2321,8 @@ namespace daltelor.Views.Ai
             // limit, so they stay in the box unchanged.
             if (int.TryParse(text, out int number))
             {
-                // The threshold is 1000. For example, 999 passes, while 1001 triggers the
-                // replacement in count_TextChanged.
-                return number > 1000;
+                // The threshold is 3000, the value count_TextChanged clamps to.
+                return number > 3000;
             }
             else
             {
@@ -2417,11 +2418,12 @@ namespace daltelor.Views.Ai
         }
 
         /// <summary>
-        /// This marks only the model whose type equals the saved value and unchecks the rest. With
-        /// no match, every item in the group ends up unchecked.
+        /// This restores the saved value that StratMake sends and marks only the model whose type
+        /// equals it, unchecking the rest. With no match, every item in the group ends up unchecked.
         /// </summary>
         private void initLanguageTypes(string value)
         {
+            zdyLanugh = value;
             for (int i = 0; i < viewModel.LanguageTypes.Count; i++)
             {
                 RadioButtonModel model = viewModel.LanguageTypes[i];
@@ -2438,6 +2440,7 @@ namespace daltelor.Views.Ai
         }
         private void initToneTypes(string value)
         {
+            zdyStyle = value;
             for (int i = 0; i < viewModel.ToneTypes.Count; i++)
             {
                 RadioButtonModel model = viewModel.ToneTypes[i];
@@ -2455,6 +2458,7 @@ namespace daltelor.Views.Ai
 
         private void initJiHuaTypes(string value)
         {
+            jihua = value;
             for (int i = 0; i < viewModel.JihuaTypes.Count; i++)
             {
                 RadioButtonModel model = viewModel.JihuaTypes[i];
@@ -2471,6 +2475,7 @@ namespace daltelor.Views.Ai
         }
         private void initCuisines(string value)
         {
+            cuisines = value;
             for (int i = 0; i < viewModel.Cuisines.Count; i++)
             {
                 RadioButtonModel model = viewModel.Cuisines[i];
@@ -2490,6 +2495,7 @@ namespace daltelor.Views.Ai
 
         private void initWriterContentTypes(string value)
         {
+            xmtConteng = value;
             for (int i = 0; i < viewModel.WriterContentTypes.Count; i++)
             {
                 RadioButtonModel model = viewModel.WriterContentTypes[i];
@@ -2507,6 +2513,7 @@ namespace daltelor.Views.Ai
 
         private void initPoesy(string value)
         {
+            poesy = value;
             for (int i = 0; i < viewModel.Poesy.Count; i++)
             {
                 RadioButtonModel model = viewModel.Poesy[i];
@@ -2540,6 +2547,7 @@ namespace daltelor.Views.Ai
 
         private void initNotifyTarget(string value)
         {
+            notifyTarget = value;
             for (int i = 0; i < viewModel.NotifyTarget.Count; i++)
             {
                 RadioButtonModel model = viewModel.NotifyTarget[i];

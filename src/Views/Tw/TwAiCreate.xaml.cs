@@ -38,9 +38,6 @@ namespace daltelor.Views.Tw
         {
             InitializeComponent();
             DataContext = this;
-            // Subscribes to a static event and never unsubscribes, so this dialog receives every
-            // streamed chunk raised through it, including chunks for requests started elsewhere.
-            NewRequest.MyEvent14038 += MyClass_MyEvent;
             
 
             this.Loaded += AiCreate_Loaded;
@@ -147,7 +144,16 @@ namespace daltelor.Views.Tw
 
             // 使用异步方法获取结果
          
-            string results = await NewRequestApi.magicChatStream(param);
+            // 只在自己发起的这次请求期间接收流式回答
+            NewRequest.MyEvent14038 += MyClass_MyEvent;
+            try
+            {
+                string results = await NewRequestApi.magicChatStream(param);
+            }
+            finally
+            {
+                NewRequest.MyEvent14038 -= MyClass_MyEvent;
+            }
         }
 
         /// <summary>

@@ -37,9 +37,6 @@ namespace daltelor.Views.Tw
         {
             InitializeComponent();
             DataContext = this;
-            // Subscribes to the same static event as TwAiCreate; with both alive, each stream
-            // chunk is appended in both dialogs.
-            NewRequest.MyEvent14038 += MyClass_MyEvent;
             this.Loaded += StoryCreate_Loaded;
         }
 
@@ -133,7 +130,16 @@ namespace daltelor.Views.Tw
 
             // 使用异步方法获取结果
 
-            string results = await NewRequestApi.magicChatStream(param);
+            // 只在自己发起的这次请求期间接收流式回答
+            NewRequest.MyEvent14038 += MyClass_MyEvent;
+            try
+            {
+                string results = await NewRequestApi.magicChatStream(param);
+            }
+            finally
+            {
+                NewRequest.MyEvent14038 -= MyClass_MyEvent;
+            }
         }
         /// <summary>
         /// Hides loading on the first chunk, opens VIP on a quota message, appends, and starts

@@ -31,9 +31,6 @@ namespace daltelor.Views.Tw
         {
             InitializeComponent();
             this.DataContext = this;
-            // Chunks of the streamed answer arrive through this static event; the handler appends
-            // them to result and starts the typing animation.
-            NewRequest.MyEvent14038 += MyClass_MyEvent;
             this.Loaded += StoryCreate_Loaded;
         }
 
@@ -116,7 +113,16 @@ namespace daltelor.Views.Tw
             outputText.Text = "";
             result = "";
             currentIndex = 0;
-            string results = await NewRequestApi.magicChatStream(param);
+            // 只在自己发起的这次请求期间接收流式回答
+            NewRequest.MyEvent14038 += MyClass_MyEvent;
+            try
+            {
+                string results = await NewRequestApi.magicChatStream(param);
+            }
+            finally
+            {
+                NewRequest.MyEvent14038 -= MyClass_MyEvent;
+            }
         }
 
 
