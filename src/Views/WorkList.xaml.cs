@@ -599,7 +599,7 @@ namespace daltelor.Views
                 else
                 {
                     var timestamp = APP.TimeStamp;
-                    var encryptData = AES256Util.EncryptWithAES("YOUR_APP_KEY", APP.AppId, timestamp, requestParam.ToString());
+                    var encryptData = AES256Util.EncryptWithAES("15053", APP.AppId, timestamp, requestParam.ToString());
                     var desResult = HttpUtility.UrlEncode(encryptData, Encoding.UTF8);
                     var webUrl = APP.PptWebUrl;
                     var requestParams = "?newUserinfo=" + desResult;

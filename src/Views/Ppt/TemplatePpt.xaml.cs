@@ -523,7 +523,7 @@ namespace daltelor.Views.Ppt
                 ppt.Add("templateId", templateId);
                 JObject plaintext = NewParam.requestParam("pptTaskStream", ppt, "0");
                 string timeStamp = APP.TimeStamp;
-                string ciphertext = AES256Util.EncryptWithAES("YOUR_APP_UUID", APP.AppId, timeStamp, plaintext.ToString());
+                string ciphertext = AES256Util.EncryptWithAES("15053", APP.AppId, timeStamp, plaintext.ToString());
                 var dataString = HttpUtility.UrlEncode(ciphertext, Encoding.UTF8); //必须进行urlencode
                 string url = APP.PptWebUrl;
                 string pa = "?newUserinfo=" + dataString;

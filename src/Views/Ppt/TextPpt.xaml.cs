@@ -468,7 +468,7 @@ namespace daltelor.Views.Ppt
                 // One timestamp is used both in the encryption and in the "t" parameter, so the
                 // two always match.
                 String timesStamp = APP.TimeStamp;
-                String aes = AES256Util.EncryptWithAES("<AES_KEY>", APP.AppId, timesStamp, nobody.ToString());
+                String aes = AES256Util.EncryptWithAES("15053", APP.AppId, timesStamp, nobody.ToString());
                 // The encrypted string is URL-encoded because it goes into a query parameter.
                 String newUserinfo = HttpUtility.UrlEncode(aes, System.Text.Encoding.UTF8);
                 string temp = APP.PptWebUrl;//PPTtask页面地址
