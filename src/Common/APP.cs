@@ -113,10 +113,11 @@ namespace daltelor.Common
         public static string WebViewRuntimeUrl ="https://go.microsoft.com/fwlink/p/?LinkId=2124703";
 
         /// <summary>
-        /// Selects which generator page is active: "1" smart, "2" document, "3" text, "4" outline.
+        /// Selects which generator page is active: "1" smart, "2" document, "3" text, "4" outline,
+        /// "5" template.
         /// WebView2Action reads it when the daily limit is hit.
         /// </summary>
-        public static string PptMenu = "1"; //ppt生成菜单 1智能生成 2文档转PPT 3文本转PPT 4大纲生成
+        public static string PptMenu = "1"; //ppt生成菜单 1智能生成 2文档转PPT 3文本转PPT 4大纲生成 5模板生成
 
         public static string TuiwenBaseUrl = "http://bizt.dubapp.example/api"; //推文的接口
         //配音协议

@@ -81,6 +81,10 @@ namespace daltelor.Common
                     {
                         _mainWindow.outlinePpt.Back();
                     }
+                    else if (APP.PptMenu == "5")
+                    {
+                        _mainWindow.templatePpt.Back();
+                    }
                     
                 }
                 else

@@ -799,8 +799,8 @@ namespace daltelor.Views.Ppt
 				var t = "&t=" + time;
 				var webUrl = url + pa + appid + platform + vipStatus_ + type + t;
 				Console.WriteLine("url：" + url);
-				// CoreWebView2 is null until the WebView2 runtime has initialized, so a failure
-				// here ends in the catch below, which assumes a missing runtime.
+				// CoreWebView2 is initialised from the Source set in the XAML; it stays null only
+				// when the WebView2 runtime is missing, which the catch below reports.
 				webView.CoreWebView2.Navigate(webUrl);
 				PPTPreSelect.Visibility = Visibility.Collapsed;
 				preSelect.Visibility = Visibility.Collapsed;

@@ -475,9 +475,8 @@ namespace daltelor.Views.Ppt
                 var t = "&t=" + time;
                 string newUrl = url + param + appid + platform + vipStatus + type + t;
                 Console.WriteLine("url：" + url);
-                // CoreWebView2 is not usable until the WebView2 runtime has initialized. Any
-                // exception in this block is therefore treated as a missing runtime, and the user
-                // is offered a download.
+                // CoreWebView2 is initialised from the Source set in the XAML; it stays null only
+                // when the WebView2 runtime is missing, so an exception here offers a download.
                 webView.CoreWebView2.Navigate(newUrl);
                 preSelect.Visibility = Visibility.Hidden;
                 PPTOutline.Visibility = Visibility.Hidden;

@@ -447,7 +447,7 @@ namespace daltelor.Views.Ppt
             JObject result = await NewRequestApi.editOutline(param);
             if (result["code"].ToString() == "420")
             {
-                _mainWindow.CloseLoading();
+                _mainWindow.CloseWebView2Loading();
                 string message = result["message"].ToString();
                 if (message.Contains("次数已用完") && UserInfo.GetSettingString("vipstatus") != "1")
                 {
@@ -469,14 +469,14 @@ namespace daltelor.Views.Ppt
                     text += illegalTexts[i].ToString() + "  ";
                 }
                 MessageBox.Show("文本包含敏感词:" + text);
-                _mainWindow.CloseLoading();
+                _mainWindow.CloseWebView2Loading();
                 return;
             }
             if (result["code"].ToString() != "200")
             {
                 if (_mainWindow != null)
                 {
-                    _mainWindow.CloseLoading();
+                    _mainWindow.CloseWebView2Loading();
                 }
                 MessageBox.Show(result["message"].ToString());
                 return;

@@ -493,12 +493,10 @@ public partial class SubjectPpt : UserControl
             string t = "&t=" + time;
             string webUrl = url + pa + appid + platform + vipStatus_ + type + t;
             Trace.WriteLine("webUrl--------------" + url);
-            // CoreWebView2 stays null until the WebView2 runtime has initialised; the exception
-            // this raises when the runtime is missing is what triggers the download prompt below.
+            // CoreWebView2 is initialised from the Source set in the XAML; it stays null only when
+            // the WebView2 runtime is missing, and that exception triggers the download prompt below.
             webView.CoreWebView2.Navigate(webUrl);
-            // The loading overlay was opened with ShowWebView2Loading in CreatPptTask, yet
-            // CloseLoading is what is called here.
-            _mainWindow.CloseLoading();
+            _mainWindow.CloseWebView2Loading();
             PPTCreate.Visibility = Visibility.Hidden;
             PPTOutline.Visibility = Visibility.Hidden;
             PPTTemplate.Visibility = Visibility.Hidden;
