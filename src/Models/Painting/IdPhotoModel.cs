@@ -23,13 +23,8 @@ namespace daltelor.Models.Painting
             set
             {
                 _ossoutputurl = value;
-                OnPropertyChanged(nameof(ossoutputurl));
+                onPropertyChanged(nameof(ossoutputurl));
             }
-        }
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
         public string message { get; set; } //提示信息
 

@@ -109,11 +109,15 @@ namespace daltelor.Views.Painting
         /// <param name="e"></param>
         private void Style_Click(object sender, RoutedEventArgs e)
         {
-            // A style button only swaps the template list below it. templateIds stays as it was
-            // until a template is clicked.
+            // A style button swaps the template list below it and defaults to its first template,
+            // whose ids are sent until another template is clicked.
             FaceMergeModel model = (sender as FrameworkElement).DataContext as FaceMergeModel;
             this.aiPortraitTypeList.ItemsSource = model.list;
-            _xiezhenTemplateId = model.list[0].template_id;
+            this.templateIds.Clear();
+            foreach (FaceMergeModel item in model.list[0].list)
+            {
+                templateIds.Add(item.template_id);
+            }
         }
         /// <summary>
         /// 选择AI写真模板

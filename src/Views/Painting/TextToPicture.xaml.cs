@@ -40,8 +40,7 @@ namespace daltelor.Views.Painting
         string _styleName = "人像摄影";
 
         /// <summary>
-        /// Set by Init to the sample's matching ratio, but the pixel fields sent with a request are
-        /// not updated from it.
+        /// Set by Init to the sample's matching ratio; Init also takes its pixel size for the request.
         /// </summary>
         PaintingResolution_SecondPage _paintingResolution_SecondPage;
         private string _urlResult;
@@ -183,6 +182,8 @@ namespace daltelor.Views.Painting
                 {
                     model.isChecked = true;
                     _paintingResolution_SecondPage = model;
+                    _pixelW = model.pixelW;
+                    _pixelH = model.pixelH;
                 }
                 else
                 {
