@@ -80,6 +80,7 @@ namespace daltelor.Views.Tw
             masterRole.Visibility = Visibility.Visible;
             viceRole.Visibility = Visibility.Collapsed;
             way = "1";
+            _chatPageMode = "0";
 
             ChatContent.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#E9E9E9"));
             chatBg.ImageSource = null;

@@ -16,6 +16,8 @@ namespace daltelor.Views.Tw
 		public TwFontPosition()
 		{
 			InitializeComponent();
+			// 每次打开时把字幕条放回底部
+			Loaded += (s, e) => InitPosition();
 		}
 
 		private void Back(object sender, MouseButtonEventArgs e)

@@ -246,9 +246,7 @@ namespace daltelor.Views.Tw
             }
             MediaPlayer.Source = new Uri(url);
             MediaPlayer.Play();
-            // workpause.png is loaded from Works while the play and pause handlers use Tw. Keep
-            // the two paths consistent if the assets move.
-            playImageButton.Source = new BitmapImage(new Uri("/Assets/Images/Works/workpause.png", UriKind.Relative));
+            playImageButton.Source = new BitmapImage(new Uri("/Assets/Images/Tw/workpause.png", UriKind.Relative));
             _progressTimer.Start();
             empty.Visibility = Visibility.Collapsed;
             MediaPlayerView.Visibility = Visibility.Visible;
@@ -345,8 +343,9 @@ namespace daltelor.Views.Tw
                 MessageBox.Show("请在每个镜头种类下各选一个镜头！");
                 return;
             }
-            // shotids is cleared only when a sample is opened. Pressing next twice without
-            // reopening appends the same ids again.
+            // shotids is rebuilt from the current picks each time, as the AI twin builds a fresh
+            // list.
+            shotids.Clear();
             foreach (TwFootageResourceMode item in _chooseeFootageResourceList)
             {
                 shotids.Add(item.resourceid[0]);

@@ -156,6 +156,8 @@ namespace daltelor.Views.Tw
             anchorAvatar.ImageSource = new BitmapImage(new Uri(_dubbingAnchor.icon, UriKind.Absolute));
             anchorName.Text = _dubbingAnchor.name;
             anchorName.ToolTip = _dubbingAnchor.name;
+            // The voice and music pickers route their picks by this setting.
+            UserInfo.UpdateSettingString("tweetsType", "marketingTweets");
         }
 
         /// <summary>

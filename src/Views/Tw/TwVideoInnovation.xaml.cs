@@ -782,7 +782,7 @@ namespace daltelor.Views.Tw
                 Uri uri = null;
                 await Task.Run(() =>
                 {
-                    uri = AliyunOssUtil.upload($"web2/music/{dt.Year}/{dt.Month}/{dt.Day}/{APP.UserId}{(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds}.mp3", filePath);
+                    uri = AliyunOssUtil.upload($"web2/music/{dt.Year}/{dt.Month}/{dt.Day}/{APP.UserId}{(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds}.png", filePath);
                 });
                 preUploadAvatar.Visibility = Visibility.Hidden;
                 uploadedAvatar.Visibility = Visibility.Visible;
@@ -828,7 +828,7 @@ namespace daltelor.Views.Tw
 
         private void VideoMaterialStyleChecked_type_2(object sender, RoutedEventArgs e)
         {
-            _videoMaterialModel_type_2 = (sender as FrameworkElement).DataContext as TwVideoMaterialModel;
+            _videoMaterialModel = (sender as FrameworkElement).DataContext as TwMixCutResourceModel;
         }
 
         private void ShowVideoMaterialDialog_type_2(object sender, MouseButtonEventArgs e)
@@ -989,7 +989,7 @@ namespace daltelor.Views.Tw
 
         private void VideoMaterialStyleChecked_type_3(object sender, RoutedEventArgs e)
         {
-            _videoMaterialModel_type_3 = (sender as FrameworkElement).DataContext as TwVideoMaterialModel;
+            _videoMaterialModel = (sender as FrameworkElement).DataContext as TwMixCutResourceModel;
         }
 
         private void ShowVideoMaterialDialog_type_3(object sender, MouseButtonEventArgs e)
@@ -1265,8 +1265,8 @@ namespace daltelor.Views.Tw
                 param.Add("audioId", _taskId_2);
             }
             param.Add("type", _materialType_type_2);
-            // Fixed at "2" for this mode and not taken from the ratio in the bottom bar.
-            param.Add("ratio", "2");// 自动截取视频为9:16
+            // Fixed at "1" (9:16) for this mode and not taken from the ratio in the bottom bar.
+            param.Add("ratio", "1");// 自动截取视频为9:16
 
 
             if (_materialType_type_2 == "3")
@@ -1296,9 +1296,8 @@ namespace daltelor.Views.Tw
                 else
                 {
                     List<String> aa = new List<String>();
-                    // The preset material comes from _videoMaterialModel, which the mix-cut dialog
-                    // delegate sets, and not from _videoMaterialModel_type_2, which the radio list
-                    // sets.
+                    // The preset material comes from _videoMaterialModel, which the material radios
+                    // and the mix-cut dialog delegate set.
                     aa.Add(_videoMaterialModel.template_url);
                     JArray bb = JArray.FromObject(aa);
 
@@ -1343,7 +1342,7 @@ namespace daltelor.Views.Tw
             advance.Add("loopTime", 1);
             advance.Add("musicEndTime", -1);
             advance.Add("musicStartTime", 0);
-            advance.Add("musicVolumeRatio", 1);
+            advance.Add("musicVolumeRatio", backgroundMusicModel.volume / 100);
             advance.Add("textInterval", 3);
             advance.Add("textVolumeRatio", 1);
 
@@ -1426,7 +1425,7 @@ namespace daltelor.Views.Tw
                 {
                     List<String> aa = new List<String>();
                     // As in mode 2, the preset material comes from _videoMaterialModel, which the
-                    // mix-cut dialog sets.
+                    // material radios and the mix-cut dialog set.
                     aa.Add(_videoMaterialModel.template_url);
                     JArray bb = JArray.FromObject(aa);
                     param.Add("url", bb);

@@ -130,7 +130,7 @@ namespace daltelor.Views.Tw
                 // becomes the current background only while the switch is on.
                 if (item["name"].ToString() == "默认")
                 {
-                    isChecked = true;
+                    model.IsChecked = true;
                     if (_switchOn)
                     {
                         _bg = model;

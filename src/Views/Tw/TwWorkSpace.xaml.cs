@@ -140,11 +140,10 @@ namespace daltelor.Views.Tw
         /// </summary>
         private void GoToCopywriting(object sender, MouseButtonEventArgs e)
         {
-            // Leaves videoInnovation untouched, unlike the other navigation methods, so it keeps
-            // whatever visibility it had.
             root.Visibility = Visibility.Collapsed;
             storyAndComicTweets.Visibility = Visibility.Collapsed;
             marketingTweetDetail.Visibility = Visibility.Collapsed;
+            videoInnovation.Visibility = Visibility.Collapsed;
             marketingTweets.Visibility = Visibility.Collapsed;
             goodGoodsMixedCutting.Visibility = Visibility.Collapsed;
             chatTweets.Visibility = Visibility.Collapsed;
@@ -249,6 +248,8 @@ namespace daltelor.Views.Tw
         /// </summary>
         public void GoToVideoInnovation(object sender, MouseButtonEventArgs e)
         {
+            // The voice and music pickers route their picks by this setting.
+            UserInfo.UpdateSettingString("tweetsType", "videoInnovation");
             root.Visibility = Visibility.Collapsed;
             storyAndComicTweets.Visibility = Visibility.Collapsed;
             marketingTweetDetail.Visibility = Visibility.Collapsed;
