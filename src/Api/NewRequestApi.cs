@@ -93,6 +93,23 @@ namespace daltelor.Api
             return NewRequest.requestSWycLiu(url, nameof(magicChatStream), param, "14038");
         }
 
+        /// <summary>
+        /// Several pages share MyEvent14038; onChunk is subscribed only while this request's
+        /// stream is read, so each page receives only the answer it asked for.
+        /// </summary>
+        public static async Task<string> magicChatStream(JObject param, NewRequest.MyDelegate onChunk)
+        {
+            NewRequest.MyEvent14038 += onChunk;
+            try
+            {
+                return await magicChatStream(param);
+            }
+            finally
+            {
+                NewRequest.MyEvent14038 -= onChunk;
+            }
+        }
+
         
 
 

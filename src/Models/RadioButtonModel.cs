@@ -6,22 +6,10 @@ namespace daltelor.Models
     /// 写作页面的单选项：type 是显示并发送的文字，value 是选项的值。
     /// 重新打开作品时代码会改 isChecked，所以它会通知界面。
     /// </summary>
-    public class RadioButtonModel : ViewModelBase
+    public class RadioButtonModel : CheckedModelBase
     {
         public string value { get; set; }
         public string type { get; set; }
-
-        // 是否选中
-        private bool _isChecked;
-        public bool isChecked
-        {
-            get => _isChecked;
-            set
-            {
-                _isChecked = value;
-                onPropertyChanged();
-            }
-        }
 
         public RadioButtonModel(string value, string type, bool isChecked)
         {

@@ -1117,16 +1117,7 @@ namespace daltelor.Views
             currentIndex = 0;
             // The returned value is not used; the text arrives through `MyClass_MyEvent` while the
             // stream runs.
-            // 只在自己发起的这次请求期间接收流式回答
-            NewRequest.MyEvent14038 += MyClass_MyEvent;
-            try
-            {
-                string results = await NewRequestApi.magicChatStream(param);
-            }
-            finally
-            {
-                NewRequest.MyEvent14038 -= MyClass_MyEvent;
-            }
+            string results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
             
         }
 

@@ -2,13 +2,11 @@
 // object store that keeps each object under a local folder and hands back a file URI to it.
 using System;
 using System.IO;
-using System.Security.Cryptography;
 
 namespace Aliyun.OSS
 {
     public class PutObjectResult
     {
-        public string ETag { get; set; }
     }
 
     public class OssClient
@@ -33,8 +31,7 @@ namespace Aliyun.OSS
             string target = ObjectPath(bucketName, key);
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             File.Copy(fileToUpload, target, true);
-            using var stream = File.OpenRead(target);
-            return new PutObjectResult { ETag = Convert.ToHexString(MD5.HashData(stream)) };
+            return new PutObjectResult();
         }
 
         public Uri GeneratePresignedUri(string bucketName, string key)

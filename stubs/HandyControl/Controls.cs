@@ -80,7 +80,7 @@ namespace HandyControl.Controls
                 var popup = new Popup
                 {
                     PlacementTarget = owner,
-                    Placement = PlacementMode.Top,
+                    Placement = PlacementMode.Relative,
                     AllowsTransparency = true,
                     Child = new System.Windows.Controls.Border
                     {
@@ -92,7 +92,6 @@ namespace HandyControl.Controls
                 };
                 if (owner != null)
                 {
-                    popup.Placement = PlacementMode.Relative;
                     popup.HorizontalOffset = Math.Max(0, owner.ActualWidth / 2 - 180);
                     popup.VerticalOffset = 40;
                 }

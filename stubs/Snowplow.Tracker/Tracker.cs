@@ -10,22 +10,14 @@ namespace Snowplow.Tracker
     {
         public static Tracker Instance { get; } = new Tracker();
 
-        public bool Started { get; private set; }
-
         public void Start(AsyncEmitter emitter, object subject, ClientSession session, object trackerNamespace,
-            string appId, bool flag1, bool flag2)
-        {
-            Started = true;
-        }
+            string appId, bool flag1, bool flag2) { }
 
         public void SetUserId(string userId) { }
 
         public void Track(PageView pageView) { }
 
-        public void Stop()
-        {
-            Started = false;
-        }
+        public void Stop() { }
     }
 }
 

@@ -5,32 +5,12 @@ namespace daltelor.Models.Tw
     /// <summary>
     /// 背景音乐：volume 是 0 到 100 的音量，发送时除以 100；isPlayingIcon 是试听按钮的图标。
     /// </summary>
-    public class TwBackgroundMusicModel : ViewModelBase
+    public class TwBackgroundMusicModel : PlayingIconModelBase
     {
         public string id { get; set; }
         public string name { get; set; }
         public string url { get; set; }
         public double volume { get; set; }
-
-        // 试听图标
-        private string _isPlayingIcon;
-        public string IsPlayingIcon
-        {
-            get => _isPlayingIcon;
-            set
-            {
-                _isPlayingIcon = value;
-                onPropertyChanged(nameof(IsPlayingIcon));
-                onPropertyChanged(nameof(isPlayingIcon));
-            }
-        }
-
-        // 试听图标
-        public string isPlayingIcon
-        {
-            get => IsPlayingIcon;
-            set => IsPlayingIcon = value;
-        }
 
         public TwBackgroundMusicModel(string id, string name, string url, string isPlayingIcon, double volume)
         {

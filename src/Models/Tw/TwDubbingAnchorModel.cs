@@ -6,7 +6,7 @@ namespace daltelor.Models.Tw
     /// 配音员（音色）。isPlayingIcon 是试听按钮的图标，collection 为 "1" 表示已收藏；
     /// 这两个值由代码修改，界面会跟着更新。isEmotion、degree、style 随配音请求一起发送。
     /// </summary>
-    public class TwDubbingAnchorModel : ViewModelBase
+    public class TwDubbingAnchorModel : PlayingIconModelBase
     {
         public string id { get; set; }
         public string name { get; set; }
@@ -48,26 +48,6 @@ namespace daltelor.Models.Tw
         {
             get => Collection;
             set => Collection = value;
-        }
-
-        // 试听图标
-        private string _isPlayingIcon;
-        public string IsPlayingIcon
-        {
-            get => _isPlayingIcon;
-            set
-            {
-                _isPlayingIcon = value;
-                onPropertyChanged(nameof(IsPlayingIcon));
-                onPropertyChanged(nameof(isPlayingIcon));
-            }
-        }
-
-        // 试听图标
-        public string isPlayingIcon
-        {
-            get => IsPlayingIcon;
-            set => IsPlayingIcon = value;
         }
 
         public TwDubbingAnchorModel(string id, string name, string vaild, string url, string desc, string country, string price,

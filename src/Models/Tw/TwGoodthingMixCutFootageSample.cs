@@ -5,16 +5,12 @@ namespace daltelor.Models.Tw
     /// <summary>
     /// 一个镜头素材，成员名即接口返回的字段名；选中时界面显示勾选图标。
     /// </summary>
-    public class TwGoodthingMixCutFootageSample : ViewModelBase
+    public class TwGoodthingMixCutFootageSample : CheckedModelBase
     {
         public string resourceid { get; set; }
         public string name { get; set; }
         public string coverurl { get; set; }
         public string videourl { get; set; }
-
-        // 是否选中
-        private bool _isChecked;
-        public bool IsChecked { get => _isChecked; set { _isChecked = value; onPropertyChanged(); } }
 
         public TwGoodthingMixCutFootageSample(string resourceid, string name, string coverurl, string videourl, bool isChecked)
         {

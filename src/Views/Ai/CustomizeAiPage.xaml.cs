@@ -2206,22 +2206,13 @@ namespace daltelor.Views.Ai
             currentIndex = 0;
             // The returned value is not used. The generated text arrives through MyClass_MyEvent,
             // and the timer started below reveals it as it comes in.
-            // 只在自己发起的这次请求期间接收流式回答
-            NewRequest.MyEvent14038 += MyClass_MyEvent;
-            try
-            {
-                var results = await NewRequestApi.magicChatStream(param);
-            }
-            finally
-            {
-                NewRequest.MyEvent14038 -= MyClass_MyEvent;
-            }
+            var results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
             StartAnmiton();
         }
 
         /// <summary>
         /// This handles each streamed chunk raised through NewRequest.MyEvent14038 for the request
-        /// this page started; StratMake subscribes it only while that request runs.
+        /// this page started; StratMake hands it to magicChatStream for that request only.
         /// </summary>
         private void MyClass_MyEvent(string message)
         {

@@ -130,16 +130,7 @@ namespace daltelor.Views.Tw
 
             // 使用异步方法获取结果
 
-            // 只在自己发起的这次请求期间接收流式回答
-            NewRequest.MyEvent14038 += MyClass_MyEvent;
-            try
-            {
-                string results = await NewRequestApi.magicChatStream(param);
-            }
-            finally
-            {
-                NewRequest.MyEvent14038 -= MyClass_MyEvent;
-            }
+            string results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
         }
         /// <summary>
         /// Hides loading on the first chunk, opens VIP on a quota message, appends, and starts

@@ -113,16 +113,7 @@ namespace daltelor.Views.Tw
             outputText.Text = "";
             result = "";
             currentIndex = 0;
-            // 只在自己发起的这次请求期间接收流式回答
-            NewRequest.MyEvent14038 += MyClass_MyEvent;
-            try
-            {
-                string results = await NewRequestApi.magicChatStream(param);
-            }
-            finally
-            {
-                NewRequest.MyEvent14038 -= MyClass_MyEvent;
-            }
+            string results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
         }
 
 
