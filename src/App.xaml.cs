@@ -102,9 +102,9 @@ namespace daltelor
         private async void GetControl()
         {
             string dir = Directory.GetCurrentDirectory();
-            // A leftover "AI写作鹅.old" file in the working directory is removed before the control
+            // The brand's leftover ".old" file from the last update is removed before the control
             // flags are fetched.
-            string filePath = Path.Combine(dir, "AI写作鹅.old");
+            string filePath = Path.Combine(dir, Common.APP.AppName + ".old");
             if (File.Exists(filePath))
             {
                 File.Delete(filePath);

@@ -1829,6 +1829,7 @@ namespace daltelor
             this.adornerLayer.Remove(this.adornerVip);
             this.adornerLayer.Add(this.adornerVip);
             vipView.ShowOil(null, null);
+            this.ChangeWebView2Status("1");
         }
         private void ShowUserInfo5(object sender, RoutedEventArgs e)
         {

@@ -231,7 +231,7 @@ namespace daltelor.Views
                     timer.Stop();
                     return;
                 }
-                var resultData = DesUtil.Decrypt(result["data"].ToString(), "YOUR_DES_KEY");
+                var resultData = DesUtil.Decrypt(result["data"].ToString(), "sqx" + "1053" + "w");
                 JObject data = (JObject)JsonConvert.DeserializeObject(resultData);
                 try
                 {

@@ -380,6 +380,7 @@ namespace daltelor.Views
                 if (entity.Id == int.Parse(value))
                 {
                     entity.isChecked = true;
+                    APP.ChangeType = value;
                 }
                 else
                 {
