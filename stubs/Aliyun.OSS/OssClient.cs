@@ -12,7 +12,7 @@ namespace Aliyun.OSS
     public class OssClient
     {
         /// <summary>Folder that holds the buckets; one sub-folder per endpoint.</summary>
-        public static string Root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "oss");
+        private static readonly string Root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "oss");
 
         private readonly string endpoint;
 

@@ -20,16 +20,10 @@ namespace HandyControl.Controls
         public static readonly DependencyProperty IsInertiaEnabledProperty =
             DependencyProperty.Register(nameof(IsInertiaEnabled), typeof(bool), typeof(ScrollViewer), new PropertyMetadata(false));
 
-        /// <summary>Lets the content keep moving after a touch pan.</summary>
         public bool IsInertiaEnabled
         {
             get => (bool)GetValue(IsInertiaEnabledProperty);
             set => SetValue(IsInertiaEnabledProperty, value);
-        }
-
-        public ScrollViewer()
-        {
-            PanningMode = System.Windows.Controls.PanningMode.Both;
         }
     }
 

@@ -23,7 +23,7 @@ namespace Snowplow.Tracker
 
 namespace Snowplow.Tracker.Endpoints
 {
-    public enum HttpProtocol { HTTP, HTTPS }
+    public enum HttpProtocol { HTTP }
 
     public class SnowplowHttpCollectorEndpoint
     {
@@ -74,10 +74,7 @@ namespace Snowplow.Tracker.Models.Events
 {
     public class PageView
     {
-        public string PageUrl { get; private set; }
-        public string PageTitle { get; private set; }
-
-        public PageView SetPageUrl(string url) { PageUrl = url; return this; }
-        public PageView SetPageTitle(string title) { PageTitle = title; return this; }
+        public PageView SetPageUrl(string url) { return this; }
+        public PageView SetPageTitle(string title) { return this; }
     }
 }

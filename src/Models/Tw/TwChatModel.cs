@@ -4,15 +4,13 @@ namespace daltelor.Models.Tw
 {
     /// <summary>
     /// 聊天推文的一条消息：way "0" 左边（对方）、"1" 右边（自己）；chatPageMode "0" 白天、"1" 夜间。
-    /// 切换模式和头像时代码会改已发的消息，所以这些值会通知界面。
+    /// 切换模式和头像时代码会改已发的消息，所以头像和模式会通知界面。
     /// </summary>
     public class TwChatModel : ViewModelBase
     {
-        private string _content;
-        public string content { get => _content; set { _content = value; onPropertyChanged(); } }
+        public string content { get; set; }
 
-        private string _way;
-        public string way { get => _way; set { _way = value; onPropertyChanged(); } }
+        public string way { get; set; }
 
         private string _leftAvatar;
         public string leftAvatar { get => _leftAvatar; set { _leftAvatar = value; onPropertyChanged(); } }

@@ -3,8 +3,8 @@ using daltelor.Common;
 namespace daltelor.Models.Tw
 {
     /// <summary>
-    /// 配音员（音色）。isPlayingIcon 是试听按钮的图标，collection 为 "1" 表示已收藏；
-    /// 这两个值由代码修改，界面会跟着更新。isEmotion、degree、style 随配音请求一起发送。
+    /// 配音员（音色）。isPlayingIcon 是试听按钮的图标，由代码修改，界面会跟着更新；
+    /// collection 为 "1" 表示已收藏。isEmotion、degree、style 随配音请求一起发送。
     /// </summary>
     public class TwDubbingAnchorModel : PlayingIconModelBase
     {
@@ -31,17 +31,7 @@ namespace daltelor.Models.Tw
         public string style { get; set; }
 
         // 是否已经收藏 0代表未收藏 1代表已收藏
-        private string _collection;
-        public string Collection
-        {
-            get => _collection;
-            set
-            {
-                _collection = value;
-                onPropertyChanged(nameof(Collection));
-                onPropertyChanged(nameof(collection));
-            }
-        }
+        public string Collection { get; set; }
 
         // 是否已经收藏 0代表未收藏 1代表已收藏
         public string collection

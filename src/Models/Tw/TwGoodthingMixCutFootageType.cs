@@ -1,4 +1,3 @@
-using daltelor.Common;
 using System.Collections.ObjectModel;
 
 namespace daltelor.Models.Tw
@@ -6,15 +5,14 @@ namespace daltelor.Models.Tw
     /// <summary>
     /// 样片的一个镜头种类：footageList 是可选的镜头素材，Selected 表示已选了一个。
     /// </summary>
-    public class TwGoodthingMixCutFootageType : ViewModelBase
+    public class TwGoodthingMixCutFootageType
     {
         public string sampleid { get; set; }
         public string footageid { get; set; }
         public string name { get; set; }
         public ObservableCollection<TwGoodthingMixCutFootageSample> footageList { get; set; }
 
-        private bool _selected;
-        public bool Selected { get => _selected; set { _selected = value; onPropertyChanged(); } }
+        public bool Selected { get; set; }
 
         public TwGoodthingMixCutFootageType(string sampleid, string footageid, string name, ObservableCollection<TwGoodthingMixCutFootageSample> footageList)
         {

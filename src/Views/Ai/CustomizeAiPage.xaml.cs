@@ -847,7 +847,7 @@ namespace daltelor.Views.Ai
 
         /// <summary>
         /// This is shared by every word-count box. Non-digit input clears the box. A number above
-        /// 1000 is replaced with "3000", and the nested TextChanged that follows passes both
+        /// 3000 is replaced with "3000", and the nested TextChanged that follows passes both
         /// checks, so it does not loop.
         /// </summary>
         private void count_TextChanged(object sender, TextChangedEventArgs e)

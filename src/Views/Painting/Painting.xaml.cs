@@ -37,7 +37,7 @@ namespace daltelor.Views.Painting
 
         private void Painting_Loaded(object sender, RoutedEventArgs e)
         {
-            // SampleTypeList from PaintingViewModel is bound through DataContext; this needs the
+            // sampleTypeList from PaintingViewModel is bound through DataContext; this needs the
             // binding to have run, hence Loaded rather than the constructor.
             _sampleTypeList = (ObservableCollection<TwTypeModel>)tab.ItemsSource;
         }

@@ -343,8 +343,6 @@ namespace daltelor.Views.Tw
                 MessageBox.Show("请在每个镜头种类下各选一个镜头！");
                 return;
             }
-            // shotids is rebuilt from the current picks each time, as the AI twin builds a fresh
-            // list.
             shotids.Clear();
             foreach (TwFootageResourceMode item in _chooseeFootageResourceList)
             {

@@ -438,7 +438,7 @@ namespace daltelor.Views.Tw
 
             this.InitializeComponent();
 
-            // The template list binds to MarketingSampleList on this view model.
+            // The template list binds to _marketingSampleList on this view model.
             this.DataContext = new ViewModels.Tw.TwMarketingTweetsViewModel();
         }
 
