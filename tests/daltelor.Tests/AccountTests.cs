@@ -47,7 +47,7 @@ public class AccountTests
     }
 
     [Fact]
-    public async Task ReplyThatDoesNotOpenGivesNull()
+    public async Task ReplyThatCannotBeOpenedReachesTheCallerAsNullNotAsAnException()
     {
         UserInfo.UpdateSettingString("machineId", "0123456789abcdef0123456789abcdef");
         using var backend = new Backend(Envelope.Des, _ => "<html>bad gateway</html>");

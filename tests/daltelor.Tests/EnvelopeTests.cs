@@ -21,6 +21,7 @@ public class EnvelopeTests
     public void AesRoundTripsWithTheOldStackKey()
     {
         string sealedText = AesUtil.Encrypt(Json, "winp1017" + "a1b2", "");
+        Assert.NotEqual(Json, sealedText);
         Assert.Equal(Json, AesUtil.Decrypt(sealedText, "winp1017" + "a1b2", ""));
     }
 

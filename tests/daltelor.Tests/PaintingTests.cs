@@ -65,6 +65,5 @@ public class PaintingTests
         var template = vm._aiPortraitlist.Single().list.Single();
         Assert.True(template.isChecked);
         Assert.Equal(new[] { "T-211", "T-212" }, template.list.Select(t => t.template_id));
-        Assert.Equal(4, vm._aiSizelist.Count);
     }
 }

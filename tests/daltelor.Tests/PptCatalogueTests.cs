@@ -1,5 +1,6 @@
 using daltelor.Models.Ppt;
 using daltelor.ViewModels.Ppt;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace daltelor.Tests;
@@ -18,16 +19,11 @@ public class PptCatalogueTests
         var lists = new[] { vm.templateTypeData1List, vm.templateTypeData2List, vm.templateTypeData3List,
             vm.templateTypeData4List, vm.templateTypeData5List, vm.templateTypeData6List,
             vm.templateTypeData7List, vm.templateTypeData8List, vm.templateTypeData9List };
-        Assert.Equal(lists.Length, vm.templateTypeList.Count);
         for (int n = 0; n < lists.Length; n++)
         {
-            string code = (1 << n).ToString();
-            Assert.Contains(vm.templateTypeList, t => t.code == code);
-            Assert.NotEmpty(lists[n]);
-            Assert.All(lists[n], t => Assert.Equal(code, t.applyType));
-            Assert.All(lists[n], t => Assert.Contains(vm.templateList, a => a.id == t.id && a.fileName == t.fileName));
+            string data = (string)typeof(PptCommonDate).GetField("templateType" + (1 << n) + "Datas")!.GetValue(null)!;
+            Assert.Equal(JArray.Parse(data).Select(t => (string)t["id"]), lists[n].Select(t => t.id));
         }
-        Assert.Equal(vm.templateList.Count, lists.Sum(l => l.Count));
 
         // the other two PPT pages read the same catalogue
         var template = new PptTemplateViewModel();

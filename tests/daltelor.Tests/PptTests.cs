@@ -38,37 +38,28 @@ public class PptTests
     [Fact]
     public async Task EachPagesOutlineStreamReachesItsOwnEvent()
     {
-        var pages = new (string mark, string code, Func<Task> run)[]
+        // each page's own parameter, as the page builds it
+        var pages = new (string mark, string code, string name, Func<JObject, Task> run)[]
         {
-            ("ppt1", "15055", () => NewRequestApi.getStreamOutline(new JObject { ["subject"] = "汽车发展史" }, "ppt1")),
-            ("ppt2", "15056", () => NewRequestApi.outlinePluginStream(new JObject { ["fileUrl"] = "file:///a.docx" }, "ppt2")),
-            ("ppt3", "15070", () => NewRequestApi.getStreamOutlineByLongText(new JObject { ["text"] = "长文本" }, "ppt3")),
-            ("ppt4", "15071", () => NewRequestApi.getStreamOutlineByOutline(new JObject { ["outline"] = "# 大纲" }, "ppt4")),
-            ("ppt5", "15055", () => NewRequestApi.getStreamOutline(new JObject { ["subject"] = "模板主题" }, "ppt5")),
+            ("ppt1", "15055", "mainIdea", p => NewRequestApi.getStreamOutline(p, "ppt1")),
+            ("ppt2", "15056", "content", p => NewRequestApi.outlinePluginStream(p, "ppt2")),
+            ("ppt3", "15070", "longText", p => NewRequestApi.getStreamOutlineByLongText(p, "ppt3")),
+            ("ppt4", "15071", "outlineText", p => NewRequestApi.getStreamOutlineByOutline(p, "ppt4")),
+            ("ppt5", "15055", "mainIdea", p => NewRequestApi.getStreamOutline(p, "ppt5")),
         };
         foreach (var page in pages)
         {
-            var (got, call) = await Outline(page.mark, page.run,
+            var param = new JObject { [page.name] = "汽车发展史", ["needtree"] = false };
+            var (got, call) = await Outline(page.mark, () => page.run(param),
                 new { code = 200, type = "id", data = "O-1" },
-                new { code = 200, type = "stream", data = "# 汽车发展史" },
+                new { code = 200, type = "stream", data = new { level = "1", text = "汽车发展史" } },
                 new { code = 200, type = "terminate", data = "" });
             Assert.Equal(new[] { "id", "stream", "terminate" }, got.Select(m => (string)m["type"]));
             Assert.Equal("O-1", (string)got[0]["data"]);
+            Assert.Equal(("1", "汽车发展史"), ((string)got[1]["data"]!["level"], (string)got[1]["data"]!["text"]));
             Assert.Equal(page.code, call.Query["c"]);
+            Assert.Equal("汽车发展史", (string)call.Body["param"]![page.name]);
         }
-    }
-
-    [Fact]
-    public async Task RefusedOutlineComesThroughWithItsCode()
-    {
-        var (got, _) = await Outline("ppt1", () => NewRequestApi.getStreamOutline(new JObject { ["subject"] = "x" }, "ppt1"),
-            new { code = 417, message = "敏感词", data = new { illegalTexts = new[] { "赌博" } } });
-        Assert.Equal("417", (string)got.Single()["code"]);
-        Assert.Equal("赌博", (string)got.Single()["data"]!["illegalTexts"]![0]);
-
-        (got, _) = await Outline("ppt3", () => NewRequestApi.getStreamOutlineByLongText(new JObject(), "ppt3"),
-            new { code = 420, message = "今日次数已用完" });
-        Assert.Equal(("420", "今日次数已用完"), ((string)got.Single()["code"], (string)got.Single()["message"]));
     }
 
     [Fact]

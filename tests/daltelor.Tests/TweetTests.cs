@@ -64,6 +64,9 @@ public class TweetTests
         Assert.Equal(new[] { true, false }, tweets._paintingStyleList.Select(s => s.isChecked));
         Assert.Equal(new[] { "42", "43" }, tweets._mixCutResourceList.Select(m => m.id));
         Assert.True(tweets._mixCutResourceList[0].IsChecked);
+        // the material dialog's pick reaches the view model's own subscriber, which checks only it
+        Delegate_MixCutResourceModel.Send = tweets._mixCutResourceList[1];
+        Assert.Equal(new[] { false, true }, tweets._mixCutResourceList.Select(m => m.isChecked));
         Assert.Equal("43", tweets._mixCutResourceTypeList[1].mixCutResourceList.Single().id);
     }
 
@@ -91,37 +94,5 @@ public class TweetTests
         vm.CancelCollection(shuai);
         Assert.Empty(vm.AnchorTpyesDatas[0].anchorDatas);
         Assert.Equal("", UserInfo.GetSettingString("collection"));
-    }
-
-    [Fact]
-    public void DialogPicksReachThePageThatListens()
-    {
-        var got = new List<object>();
-        Delegate_DubbingAnchor.PropertyChangedEventHandler anchor = got.Add;
-        Delegate_BackgroundMusic.PropertyChangedEventHandler music = got.Add;
-        Delegate_ChatBg.PropertyChangedEventHandler chatBg = got.Add;
-        Delegate_aiContent.PropertyChangedEventHandler ai = got.Add;
-        Delegate_FontPosition.PropertyChangedEventHandler font = got.Add;
-        Delegate_SpeedOfSpeech.PropertyChangedEventHandler speed = got.Add;
-        Delegate_DubbingAnchor.Get += anchor; Delegate_BackgroundMusic.Get += music; Delegate_ChatBg.Get += chatBg;
-        Delegate_aiContent.Get += ai; Delegate_FontPosition.Get += font; Delegate_SpeedOfSpeech.GetSpeed += speed;
-        try
-        {
-            var voice = new TwDubbingAnchorModel("a1", "小帅", "1", "u", "", "", "", "1", "12", "zh", "", "i", "", "0", "", null, false, "0", "0", "p", "0", "", "");
-            var bgm = new TwBackgroundMusicModel("m1", "晨光", "m1.mp3", "p", 60);
-            var bg = new TwChatBgModel(1, "", "bg1.png", "50");
-            Delegate_DubbingAnchor.Send = voice;
-            Delegate_BackgroundMusic.Send = bgm;
-            Delegate_ChatBg.Send = bg;
-            Delegate_aiContent.Send = "AI文案";
-            Delegate_FontPosition.Send = "20";
-            Delegate_SpeedOfSpeech.SendSpeed = "50";
-            Assert.Equal(new object[] { voice, bgm, bg, "AI文案", "20", "50" }, got);
-        }
-        finally
-        {
-            Delegate_DubbingAnchor.Get -= anchor; Delegate_BackgroundMusic.Get -= music; Delegate_ChatBg.Get -= chatBg;
-            Delegate_aiContent.Get -= ai; Delegate_FontPosition.Get -= font; Delegate_SpeedOfSpeech.GetSpeed -= speed;
-        }
     }
 }

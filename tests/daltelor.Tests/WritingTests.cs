@@ -34,6 +34,7 @@ public class WritingTests
     [Fact]
     public void ExportedDocxCarriesTheTextAndTheAigcMark()
     {
+        string userid = UserInfo.GetSettingString("userid");
         UserInfo.UpdateSettingString("userid", "10086");
         string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".docx");
         try
@@ -44,15 +45,18 @@ public class WritingTests
             var mark = new XWPFDocument(stream).GetProperties().CustomProperties.GetProperty("AIGC");
             Assert.Contains("ReserveCode1:10086", mark.Item.ToString());
         }
-        finally { File.Delete(path); }
+        finally { File.Delete(path); UserInfo.UpdateSettingString("userid", userid); }
     }
 
     [Fact]
-    public async Task ExtractionPollIsSealedAndReadBack()
+    public async Task ExtractionPollGoesOutSealedAndItsReplyComesBackUnopened()
     {
         using var backend = new Backend(Envelope.Sqx, _ => new JObject { ["code"] = "200", ["data"] = "sealed-result" }.ToString());
+        string saved = APP.TuiwenUrl;
         APP.TuiwenUrl = backend.Url + "tuiwen/tts/api/";
-        var result = await RequestApi.GetTransResult(new JObject { ["taskId"] = "T-7" });
+        JObject result;
+        try { result = await RequestApi.GetTransResult(new JObject { ["taskId"] = "T-7" }); }
+        finally { APP.TuiwenUrl = saved; }
         Assert.Equal("sealed-result", (string)result["data"]);
         var call = backend.Calls.Single();
         Assert.Equal("1053", call.Query["c"]);
