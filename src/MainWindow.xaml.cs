@@ -601,6 +601,15 @@ namespace daltelor
         }
         private void wc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                this.showDownloadPropress.Visibility = Visibility.Collapsed;
+                System.IO.File.Delete(Path.Combine(Directory.GetCurrentDirectory(), "xze_update.new"));
+                MessageBox.Show("下载失败，请重试!");
+                //重新显示更新提示，强制更新仍不可跳过
+                if (UserInfo.GetSettingString("newversioncode").EndsWith("|1")) mandatoryUpdate(); else upgrade();
+                return;
+            }
             this.showDownloadPropress.Visibility = Visibility.Collapsed;
             this.showDownloadComplete.Visibility = Visibility.Visible;
         }
@@ -628,6 +637,7 @@ namespace daltelor
 
                 this.Close();
                 //备份原来的程序
+                System.IO.File.Delete(oldDirectory);
                 System.IO.File.Move(appDirectory, oldDirectory);
                 //替换原程序
                 System.IO.File.Move(updateFileDirectory, appDirectory);
