@@ -124,6 +124,13 @@ namespace daltelor.UserComponent
             // Ticks that come before the first chunk do nothing.
             if (result.Length == 0) return;
 
+            // The list is emptied when the popup is reloaded mid-answer; nothing is left to fill.
+            if (Messages.LastOrDefault() == null)
+            {
+                this.timer?.Stop();
+                return;
+            }
+
             // 更新文本，添加字符
             if (currentIndex < result.Length)
             {
