@@ -285,13 +285,21 @@ namespace daltelor.UserComponent
 
                     Thread thread = new Thread(async () =>
                     {
-                        JObject param = new JObject();
-                        param.Add("telephone", phone);
-                        param.Add("signname", "示例工作室");
+                        try
+                        {
+                            JObject param = new JObject();
+                            param.Add("telephone", phone);
+                            param.Add("signname", "示例工作室");
 
 
-                        JObject resultDatas = await RequestApi.sendAuthCode(param);
-                        code = resultDatas["authcode"].ToString();
+                            JObject resultDatas = await RequestApi.sendAuthCode(param);
+                            string authcode = resultDatas["authcode"].ToString();
+                            Application.Current.Dispatcher.Invoke(() => { code = authcode; });
+                        }
+                        catch (Exception ex)
+                        {
+                            Console.WriteLine(ex.ToString());
+                        }
                     });
                     thread.Start();
 
