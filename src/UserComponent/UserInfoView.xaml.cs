@@ -389,6 +389,10 @@ namespace daltelor.UserComponent
         private async void Invoice(JObject param)
         {
             JObject result = await RequestApi.ApplyInvoice(param);
+            if (result == null)
+            {
+                return;
+            }
             // The server signals success with descinfo "success"; any other text is shown to the
             // user as the error message.
             if (result["descinfo"].ToString() == "success")
