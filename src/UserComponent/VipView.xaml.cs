@@ -55,6 +55,7 @@ namespace daltelor.UserComponent
         /// "ali"+productid, so code 200401 can show the earlier code again.
         /// </summary>
         JObject CodeUrlCaches = new JObject();
+        private int _payRequestId;
         public VipView()
         {
             InitializeComponent();
@@ -311,7 +312,10 @@ namespace daltelor.UserComponent
         //点击购买VIP
         private void ClickVip(object sender, RoutedEventArgs e)
         {
-            info = model.VipInfoModels[selectProductIndex];
+            if (selectedTabIndex == 0)
+            {
+                info = model.VipInfoModels[selectProductIndex];
+            }
             ClickPay();
         }
 
@@ -424,6 +428,7 @@ namespace daltelor.UserComponent
             // Placed after building the parameters, so logged-out users get the UI refresh but no
             // order request.
             if (UserInfo.GetSettingString("userid").Length == 0) { return; }
+            int requestId = ++_payRequestId;
             if (isWxPay == 1)
             {
                 // The plan list is disabled while the request runs, so a second selection cannot
@@ -431,6 +436,7 @@ namespace daltelor.UserComponent
                 priceList.IsEnabled = false;
                 param.Add("paycode", "ALI_QR");
                 JObject resultDatas = await NewRequestApi.AliUnifiedOrder(param);
+                if (requestId != _payRequestId) { return; }
                 priceList.IsEnabled = true;
                 string key = "ali" + info.productid;
                 if (resultDatas != null)
@@ -474,6 +480,7 @@ namespace daltelor.UserComponent
                 priceList.IsEnabled = false;
                 param.Add("paycode", "WX_NATIVE");
                 JObject resultDatas = await NewRequestApi.WxUnifiedOrder(param);
+                if (requestId != _payRequestId) { return; }
                 priceList.IsEnabled = true;
                 string key = "wx" + info.productid;
                 if (resultDatas != null)
@@ -677,8 +684,8 @@ namespace daltelor.UserComponent
             VipInfoModel newSelectedItem = radioButton.DataContext as VipInfoModel;
             //更新model和UI 点击支付时直接使用info即可
             info = newSelectedItem;
-            // selectProductIndex takes the oil item's index, yet ClickVip uses it to index
-            // VipInfoModels.
+            // selectProductIndex takes the oil item's index; ClickVip reads it only on the
+            // membership tab.
             selectProductIndex = info.index;
             ClickPay();
             RefreshOilPrice();
