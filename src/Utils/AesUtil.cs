@@ -41,7 +41,7 @@ namespace daltelor.Utils
         public static byte[] Encrypt(AesModel aesModel)
         {
             // 密钥必须为 16、24 或 32 个字符
-            byte[] keyArray = new byte[16];
+            byte[] keyArray = new byte[aesModel.Key.Length > 24 ? 32 : aesModel.Key.Length > 16 ? 24 : 16];
 
             // 获取密钥长度的字节数组
             byte[] SourceKeyArray = Encoding.UTF8.GetBytes(aesModel.Key.PadRight(keyArray.Length));
@@ -103,7 +103,7 @@ namespace daltelor.Utils
         public static byte[] Decrypt(AesModel aesModel)
         {
             // 密钥必须为 16、24 或 32 个字符
-            byte[] keyArray = new byte[16];
+            byte[] keyArray = new byte[aesModel.Key.Length > 24 ? 32 : aesModel.Key.Length > 16 ? 24 : 16];
 
             // 获取密钥长度的字节数组
             byte[] sourceKeyArray = Encoding.UTF8.GetBytes(aesModel.Key.PadRight(keyArray.Length));
