@@ -37,7 +37,7 @@ namespace daltelor.Utils
                 {
                     TwDialogUtil.ShowLoadingDialog();
                 });
-                var client = new OssClient(endpoint_shanghai, accessKeyId, accessKeySecret);
+                var client = new OssClient(endpoint_shanghai, accessKeyId_shanghai, accessKeySecret_shanghai);
                 var result = client.PutObject(bucketName_shanghai, objectName, localFilename);
                 var url = client.GeneratePresignedUri(bucketName_shanghai, objectName);
                 Application.Current.Dispatcher.Invoke(() =>
