@@ -202,6 +202,8 @@ namespace daltelor.UserComponent
             var bm = qrCode.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White, null, 15, 6, true);
             var hBitmap = bm.GetHbitmap();
             var imgSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            CreateEr.DeleteObject(hBitmap);
+            bm.Dispose();
             return imgSource;
         }
 

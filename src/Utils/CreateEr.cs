@@ -2,6 +2,7 @@ using QRCoder;
 
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
@@ -10,6 +11,8 @@ namespace daltelor.Utils
 {
     internal class CreateEr
     {
+        [DllImport("gdi32.dll")]
+        internal static extern bool DeleteObject(IntPtr hObject);
         public static ImageSource Create(string url)
 
         {
@@ -21,6 +24,8 @@ namespace daltelor.Utils
 
             IntPtr hbitmap = qrCodeImage.GetHbitmap();
             ImageSource img = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hbitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hbitmap);
+            qrCodeImage.Dispose();
 
             return img;
         }
