@@ -29,6 +29,7 @@ namespace daltelor.Utils
             if (access_token is null)
             {
                 Growl.Info("登录失败，请联系客服或稍后重试");
+                mainWindow._loading.Visibility = Visibility.Collapsed;
                 return;
             }
             else
