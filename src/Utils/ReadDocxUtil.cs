@@ -17,7 +17,7 @@ namespace daltelor.Utils
             {
                 
                 //获取文件的字节流
-                FileStream fs = new FileStream(path, FileMode.Open);
+                FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 try
                 {
                     // NPOI 操作word对象
