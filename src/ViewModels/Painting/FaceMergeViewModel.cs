@@ -26,10 +26,14 @@ namespace daltelor.ViewModels.Painting
         /// </summary>
         private async void InitAiIdPhotoList()
         {
-            // Unlike the portrait loader there is no null check or try block; a null response or
-            // missing data throws inside async void.
+            // Unlike the portrait loader there is no try block; a null response or
+            // missing data ends the load early.
             JObject responseAiIdPhoto = await RequestApi.AiIdPhoto(null);
-            JArray typesJArray = (JArray)responseAiIdPhoto["data"];
+            JArray typesJArray = responseAiIdPhoto?["data"] as JArray;
+            if (typesJArray == null)
+            {
+                return;
+            }
             var typesArray = typesJArray.ToObject<FaceMergeModel[]>();
             foreach (var item in typesArray)
             {
