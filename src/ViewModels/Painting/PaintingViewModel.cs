@@ -92,6 +92,10 @@ namespace daltelor.ViewModels.Painting
         {
             // 请求大纲类型示例数据
             JObject responseSampleModelPaintType = await RequestApi.GetSampleModelPaintType(null);
+            if (responseSampleModelPaintType == null)
+            {
+                return;
+            }
             JArray sampleModelPaintType = (JArray)responseSampleModelPaintType["list"];
 
             // Each type waits for its own sample request in turn, so N types mean N sequential
@@ -107,6 +111,10 @@ namespace daltelor.ViewModels.Painting
                 param.Add("pageSize", "20");
 
                 JObject responseVideoSample = await RequestApi.GetSampleModelPaint(param);
+                if (responseVideoSample == null)
+                {
+                    continue;
+                }
                 JArray sampleModelPaintList = (JArray)responseVideoSample["data"];
                 foreach (var item_ in sampleModelPaintList)
                 {
@@ -115,8 +123,8 @@ namespace daltelor.ViewModels.Painting
                     // argument; the empty string fills an unused field.
                     sampleList.Add(new TwPaintSampleModel(item_["id"].ToString(), item_["type_id"].ToString(), item_["pic_url"].ToString(), item_["resolution"].ToString(), item_["prompt"].ToString(), "", item_["pic_url"].ToString()));
                 }
-                // A type is only added after its samples load, so a failed request stops all later
-                // types from appearing.
+                // A type is only added after its samples load; a type whose request fails is
+                // skipped.
                 sampleTypeList.Add(new TwTypeModel(item["id"].ToString(), item["type_name"].ToString(), "", null, sampleList));
             }
         }
