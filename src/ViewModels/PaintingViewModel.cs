@@ -90,7 +90,9 @@ namespace daltelor.ViewModels
                 param.Add("page", "1");
                 param.Add("pageSize", "20");
                 JObject responseVideoSample = await RequestApi.GetSampleModelPaint(param);
-                // Unlike the first response, this one is not checked for null.
+                // Like the first response, this one is checked for null; a failed type is skipped.
+                if (responseVideoSample == null)
+                    continue;
                 var sampleModelPaintList = (JArray)responseVideoSample["data"];
                 foreach (var item_ in sampleModelPaintList)
                 {
