@@ -148,7 +148,7 @@ namespace daltelor.ViewModels.Tw
                                   into g
                                   select g;
                 // Groups by type and picks the one matching this category. If a category has no
-                // voices, group is null and group.ToList() throws.
+                // voices, group is null and the category gets an empty list.
                 var group = groupedData.FirstOrDefault(g => g.Key == anchorType["type"].ToString());
 
                 AnchorTpyesDatas.Add(new TwAnchorTpyeModel(
@@ -156,7 +156,7 @@ namespace daltelor.ViewModels.Tw
                     anchorType["name"].ToString(),
                     anchorType["type"].ToString(),
                     anchorType["tag"].ToString(),
-                    new ObservableCollection<TwDubbingAnchorModel>(group.ToList())
+                    new ObservableCollection<TwDubbingAnchorModel>(group?.ToList() ?? Enumerable.Empty<TwDubbingAnchorModel>())
                 ));
 
             }
