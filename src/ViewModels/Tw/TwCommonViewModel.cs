@@ -93,9 +93,13 @@ namespace daltelor.ViewModels.Tw
                 {
                     JToken videoSampleOneTypeDataList = enumerator.Current;
                     // Samples are matched to categories by display name, not by id. A cat_name
-                    // with no matching category leaves typeModel null, and the Add below then
-                    // throws.
+                    // with no matching category leaves typeModel null, and that group is
+                    // skipped.
                     TwTypeModel? typeModel = sampleTypeList.FirstOrDefault(o => o.Title == videoSampleOneTypeDataList["cat_name"].ToString());
+                    if (typeModel == null)
+                    {
+                        continue;
+                    }
                     foreach (JToken item_ in (JArray)videoSampleOneTypeDataList["list"])
                     {
                         // Items whose belong_type is "5" are left out of every category.
