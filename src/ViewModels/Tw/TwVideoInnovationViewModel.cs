@@ -113,11 +113,13 @@ namespace daltelor.ViewModels.Tw
         {
             //获取视频开头和视频结尾
             JObject response = await RequestApi.getVideoResource(null);
-            // A null response or a missing "start", "attention" or "end" key throws here, since
-            // this method has no null check, unlike InitvideoVfx.
+            // A null response or a missing "start", "attention" or "end" key leaves all three
+            // lists empty.
+            if (response == null) return;
             JArray startJArray = (JArray)response["start"];
             JArray attentionJArray = (JArray)response["attention"];
             JArray endJArray = (JArray)response["end"];
+            if (startJArray == null || attentionJArray == null || endJArray == null) return;
             TwVideoResourceModel[] startArray = startJArray.ToObject<TwVideoResourceModel[]>();
             TwVideoResourceModel[] attentionArray = attentionJArray.ToObject<TwVideoResourceModel[]>();
             TwVideoResourceModel[] endArray = endJArray.ToObject<TwVideoResourceModel[]>();
