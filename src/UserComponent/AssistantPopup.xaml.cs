@@ -260,7 +260,20 @@ namespace daltelor.UserComponent
             isWriting = true;
 
 
-            String  results = await NewRequestApi.ChatApi2(param, "2");
+            String  results;
+            try
+            {
+                results = await NewRequestApi.ChatApi2(param, "2");
+            }
+            finally
+            {
+                // A reply that ends without the '|' terminator still has to release isWriting.
+                if (!result.EndsWith("|"))
+                {
+                    if (isResult) result += "|";
+                    else isWriting = false;
+                }
+            }
 
  
 

@@ -177,7 +177,20 @@ namespace daltelor.UserComponent
             isResult = false;
             currentIndex = 0;
             isWriting = true;
-            string results = await Api.NewRequestApi.ChatApi2(param, "1");
+            string results;
+            try
+            {
+                results = await Api.NewRequestApi.ChatApi2(param, "1");
+            }
+            finally
+            {
+                // A reply that ends without the '|' terminator still has to release isWriting.
+                if (!result.EndsWith("|"))
+                {
+                    if (isResult) result += "|";
+                    else isWriting = false;
+                }
+            }
 
             // Runs when the request returns, which can be before the typing animation finishes;
             // isWriting still guards resends.

@@ -152,7 +152,20 @@ namespace daltelor.Views
             currentIndex = 0;
             // The returned string is not used. The displayed text is built from MyEvent14012
             // chunks in result.
-            string results=await NewRequestApi.bdStream(param);
+            string results;
+            try
+            {
+                results=await NewRequestApi.bdStream(param);
+            }
+            finally
+            {
+                // A reply that ends without the '|' terminator still has to release isWriting.
+                if (!result.EndsWith("|"))
+                {
+                    if (isResult) result += "|";
+                    else isWriting = false;
+                }
+            }
             Loading.Visibility = Visibility.Collapsed;
             SendBtn.Visibility = Visibility.Visible;
             SendLoading.Visibility = Visibility.Collapsed;
