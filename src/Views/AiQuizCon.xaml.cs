@@ -41,6 +41,17 @@ namespace daltelor.Views
             InitializeComponent();
             assistantModel = model;
             NewRequest.MyEvent14013 += MyClass_MyEvent;
+            Loaded += (s, e) =>
+            {
+                NewRequest.MyEvent14013 -= MyClass_MyEvent;
+                NewRequest.MyEvent14013 += MyClass_MyEvent;
+                if (isResult) timer?.Start();
+            };
+            Unloaded += (s, e) =>
+            {
+                NewRequest.MyEvent14013 -= MyClass_MyEvent;
+                timer?.Stop();
+            };
             // Starts the opening exchange as soon as the page is built.
             Send();
         }
@@ -82,6 +93,10 @@ namespace daltelor.Views
         }
 		private void ClickSend(object sender, MouseButtonEventArgs e)
 		{
+            if (SendLoading.Visibility == Visibility.Visible || isResult)
+            {
+                return;
+            }
             if ("" == questionText.Text.Trim())
             {
                 Growl.Info("请输入提问", "");
