@@ -174,9 +174,22 @@ namespace daltelor.Views
                     Uri uri = null;
                     await Task.Run(() =>
                     {
-                        uri = AliyunOssUtil.upload("web2/music/" + dt.Year.ToString() + "/" + dt.Month.ToString()
-                         + "/" + dt.Day.ToString() + "/" + APP.UserId + DateTimeOffset.Now.ToUnixTimeSeconds().ToString() + ".mp3", filePath);
+                        try
+                        {
+                            uri = AliyunOssUtil.upload("web2/music/" + dt.Year.ToString() + "/" + dt.Month.ToString()
+                             + "/" + dt.Day.ToString() + "/" + APP.UserId + DateTimeOffset.Now.ToUnixTimeSeconds().ToString() + ".mp3", filePath);
+                        }
+                        catch (Exception)
+                        {
+                            uri = null;
+                        }
                     });
+                    if (uri == null)
+                    {
+                        loading_improtCopywritingForMedio.Visibility = Visibility.Collapsed;
+                        HandyControl.Controls.Growl.Warning("音视频文件上传失败");
+                        return;
+                    }
 
                     HandyControl.Controls.Growl.Success("音视频文件上传成功");
                     HandyControl.Controls.Growl.Info("音视频文件解析中...");
