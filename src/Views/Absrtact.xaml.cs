@@ -214,10 +214,10 @@ namespace daltelor.Views
 
 		private async void StartPainting()
 		{
-            // CRLF pairs are dropped, and a lone LF or CR becomes a comma. For example, "a\r\nb"
-            // becomes "ab" and "a\nb" becomes "a,b".
-            string inputText_ = inputText.Text.Replace("\r\n", "").Replace("\n", ",").Replace("\r", ",");
-            string inputText2_ = inputText2.Text.Replace("\r\n", "").Replace("\n", ",").Replace("\r", ",");
+            // Every line break, CRLF or a lone LF or CR, becomes a comma. For example, "a\r\nb"
+            // becomes "a,b".
+            string inputText_ = inputText.Text.Replace("\r\n", ",").Replace("\n", ",").Replace("\r", ",");
+            string inputText2_ = inputText2.Text.Replace("\r\n", ",").Replace("\n", ",").Replace("\r", ",");
             // The overlay and the disabled button block a second request while this one is
             // pending. Both are restored after the response is handled.
             _mainWindow._loading.Visibility = Visibility.Visible;

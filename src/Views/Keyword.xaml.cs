@@ -55,7 +55,7 @@ namespace daltelor.Views
 
         private void ClickInput(object sender, RoutedEventArgs e)
         {
-            var content = inputText.Text.Replace("\r\n", "").Replace("\n", ",").Replace("\r", ",");
+            var content = inputText.Text.Replace("\r\n", ",").Replace("\n", ",").Replace("\r", ",");
 
             GoCreation(content);
         }

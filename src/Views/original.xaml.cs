@@ -73,9 +73,9 @@ namespace daltelor.Views
         private void ClickInput(object sender, RoutedEventArgs e)
         {
             outputText.Text = "";
-            // Removes Windows line breaks entirely, while a lone '\n' or '\r' becomes a comma, so
-            // "a\r\nb" is sent as "ab" but "a\nb" is sent as "a,b".
-            var text = inputText.Text.Replace("\r\n", "").Replace("\n", ",").Replace("\r", ",");
+            // Every line break, Windows or lone '\n' or '\r', becomes a comma, so "a\r\nb" is sent
+            // as "a,b".
+            var text = inputText.Text.Replace("\r\n", ",").Replace("\n", ",").Replace("\r", ",");
             if ("" == inputText.Text.Trim())
             {
                 HandyControl.Controls.Growl.Info("请输入文本");
@@ -92,7 +92,7 @@ namespace daltelor.Views
         private void ClickInput2(object sender, RoutedEventArgs e)
         {
             outputText.Text = "";
-            var text = inputText.Text.Replace("\r\n", "").Replace("\n", ",").Replace("\r", ",");
+            var text = inputText.Text.Replace("\r\n", ",").Replace("\n", ",").Replace("\r", ",");
             if ("" == inputText.Text.Trim())
             {
                 HandyControl.Controls.Growl.Info("请输入文本");
