@@ -141,12 +141,16 @@ namespace daltelor.Views.Painting
                         }
                     }
 
+                    // A count that is not a multiple of 20 means the last page was partial, so the
+                    // category is exhausted and nothing more is requested.
+                    if (_sampleTypeList[index].PaintSampleTypeDataList.Count % 20 != 0)
+                        return;
+
                     JObject param = new JObject();
 
                     param.Add("type_id", _typeModel.Id);
                     // The page number comes from how many items are already loaded, at 20 per
-                    // page. For example, 40 items give 40 / 20 + 1 = 3; with integer division, 45
-                    // items also give page 3.
+                    // page. For example, 40 items give 40 / 20 + 1 = 3.
                     param.Add("page", (_sampleTypeList[index].PaintSampleTypeDataList.Count / 20) + 1);
                     param.Add("pageSize", "20");
 
