@@ -671,6 +671,7 @@ namespace daltelor.Views.Ppt
 						// Level 4 items become Markdown list items ("- "), and level 5 items are
 						// written with a single leading space, so they follow the list item they
 						// belong to.
+						level4 = true;
 						if (level1 & level2 & level3)
 						{
 							if (item.title.Trim().Length > 0)

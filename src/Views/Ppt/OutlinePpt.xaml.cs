@@ -344,6 +344,7 @@ namespace daltelor.Views.Ppt
                         }
                         break;
                     case "4":
+                        level4 = true;
                         if (level1 && level2 && level3)
                         {
                             if (pptOutlineModel.title.Trim().Length > 0)

@@ -405,6 +405,7 @@ namespace daltelor.Views.Ppt
                         break;
 
                     case "4":
+                        level4 = true;
                         if (!(level1 && level2 && level3))
                         {
                             continue;

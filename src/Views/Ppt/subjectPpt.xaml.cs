@@ -298,6 +298,7 @@ public partial class SubjectPpt : UserControl
 
                 case "4":
                     {
+                        level4 = true;
                         if (!level1 || !level2 || !level3)
                         {
                             break;
