@@ -343,6 +343,7 @@ namespace daltelor.Views.Ppt
                             break;
                         }
                     case "4":
+                        level4 = true;
                         if (level1 & level2 & level3)//除去一二三级，剩余标题都不为空，才添加四级标题
                         {
                             if (pptOutline.title.Trim().Length > 0)
