@@ -155,6 +155,8 @@ namespace daltelor.Views.Tw
             dialogueList.ItemsSource = _chatList;
             pageModePopup.IsOpen = false;
             ChatContent.Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#E9E9E9"));
+            chatBg.ImageSource = null;
+            _bgUrl = "https://oss.assets.example/win/tuiwen/res/chatBg/bg1.png";
 
         }
 
