@@ -365,9 +365,12 @@ namespace daltelor.Views.Tw
                 videoPresetBackgroundList.Add(new TwVideoPresetBackgroundModel(item["uniqueNo"].ToString(), name, item["dpi"].ToString(), item["url"].ToString(), isChecked));
                 videoBgList.ItemsSource = videoPresetBackgroundList;
 
-                // Set on every pass, so after the loop the current background is the first preset
-                // in the list, not the checked one.
-                _videoPresetBackgroundModel = videoPresetBackgroundList[0];
+                // The checked preset becomes the current background; without one, the first preset
+                // in the list is used.
+                if (isChecked || _videoPresetBackgroundModel == null)
+                {
+                    _videoPresetBackgroundModel = videoPresetBackgroundList[videoPresetBackgroundList.Count - 1];
+                }
             }
         }
 
