@@ -196,6 +196,7 @@ namespace daltelor.Views.Tw
 
         private async void getImage()
         {
+            previewSubtitle();
             JObject fontParam = new JObject();
             fontParam.Add("fontCode", this._FontFamily.code);
             fontParam.Add("fontName", this._FontFamily.fontName);
