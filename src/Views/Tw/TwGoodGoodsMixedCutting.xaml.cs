@@ -36,6 +36,7 @@ namespace daltelor.Views.Tw
 
 
         private bool _isMediaPlayerManualSeek = false;
+        private bool _isTimerUpdatingSlider = false;
         public TwGoodGoodsMixedCutting()
         {
             InitializeComponent();
@@ -408,7 +409,9 @@ namespace daltelor.Views.Tw
             // back mid-drag.
             if (!_isMediaPlayerManualSeek && MediaPlayer.NaturalDuration.HasTimeSpan)
             {
+                _isTimerUpdatingSlider = true;
                 ProgressSlider.Value = MediaPlayer.Position.TotalSeconds;
+                _isTimerUpdatingSlider = false;
                 CurrentTimeText.Text = MediaPlayer.Position.ToString(@"hh\:mm\:ss");
             }
         }
@@ -416,12 +419,14 @@ namespace daltelor.Views.Tw
         private void ProgressSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // Before media opens there is no duration, so the tick-driven value changes don't
-            // seek. Once the media is open, every timer update also writes Position back to
-            // itself.
+            // seek. Once the media is open, timer updates leave Position alone.
             if (MediaPlayer.NaturalDuration.HasTimeSpan)
             {
                 CurrentTimeText.Text = TimeSpan.FromSeconds(ProgressSlider.Value).ToString(@"hh\:mm\:ss");
-                MediaPlayer.Position = TimeSpan.FromSeconds(ProgressSlider.Value);
+                if (!_isTimerUpdatingSlider)
+                {
+                    MediaPlayer.Position = TimeSpan.FromSeconds(ProgressSlider.Value);
+                }
             }
         }
         // ProgressSlider拖动开始

@@ -22,6 +22,7 @@ namespace daltelor.Views.Tw
         TwWorksModel worksModel;
 
         private bool _isMediaPlayerManualSeek = false; // 用来标记滑块是否手动拖动
+        private bool _isTimerUpdatingSlider = false;
         public TwWorkVideoPlayer(TwWorksModel model)
         {
             InitializeComponent();
@@ -93,9 +94,11 @@ namespace daltelor.Views.Tw
             // opens NaturalDuration has no TimeSpan to measure against.
             if (!_isMediaPlayerManualSeek && MediaPlayer.NaturalDuration.HasTimeSpan)
             {
-                // Setting Value here raises ValueChanged, which assigns Position again from the
-                // same seconds value.
+                // Setting Value here raises ValueChanged, which leaves Position alone while this
+                // flag is set.
+                _isTimerUpdatingSlider = true;
                 ProgressSlider.Value = MediaPlayer.Position.TotalSeconds;
+                _isTimerUpdatingSlider = false;
                 CurrentTimeText.Text = MediaPlayer.Position.ToString(@"hh\:mm\:ss");
             }
         }
@@ -107,7 +110,10 @@ namespace daltelor.Views.Tw
             if (MediaPlayer.NaturalDuration.HasTimeSpan)
             {
                 CurrentTimeText.Text = TimeSpan.FromSeconds(ProgressSlider.Value).ToString(@"hh\:mm\:ss");
-                MediaPlayer.Position = TimeSpan.FromSeconds(ProgressSlider.Value);
+                if (!_isTimerUpdatingSlider)
+                {
+                    MediaPlayer.Position = TimeSpan.FromSeconds(ProgressSlider.Value);
+                }
             }
         }
 
