@@ -1,5 +1,6 @@
 using daltelor.Common;
 using daltelor.ViewModels.Painting;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace daltelor.Tests;
@@ -65,5 +66,23 @@ public class PaintingTests
         var template = vm._aiPortraitlist.Single().list.Single();
         Assert.True(template.isChecked);
         Assert.Equal(new[] { "T-211", "T-212" }, template.list.Select(t => t.template_id));
+    }
+
+    [Fact]
+    public async Task TypesAfterOneWhoseSamplesFailStillLoad()
+    {
+        using var backend = AccountTests.OldStack(call => (string)call.Body["cmd"] switch
+        {
+            "GetSampleModelPaintType" => new { status = "0", list = new[] { new { id = "7", type_name = "风景" }, new { id = "8", type_name = "人物" } } },
+            "GetSampleModelPaint" when (string)call.Body["param"]!["type_id"]! == "7" => JValue.CreateNull(),
+            "GetSampleModelPaint" => new { status = "0", data = new[] { new { id = "s8", type_id = "8", pic_url = "p.png", resolution = "16:9", prompt = "山水" } } },
+            _ => new { status = "1" },
+        });
+
+        var text = new PaintingViewModel();
+        var gallery = new daltelor.ViewModels.PaintingViewModel();
+        await Until(() => text.sampleTypeList.Count == 1 && gallery.sampleTypeList.Count == 1);
+        Assert.Equal("s8", text.sampleTypeList.Single().PaintSampleTypeDataList.Single().id);
+        Assert.Equal("人物", gallery.sampleTypeList.Single().Title);
     }
 }

@@ -95,4 +95,25 @@ public class TweetTests
         Assert.Empty(vm.AnchorTpyesDatas[0].anchorDatas);
         Assert.Equal("", UserInfo.GetSettingString("collection"));
     }
+
+    [Fact]
+    public async Task SamplesAndVoicesAfterAGroupThatMatchesNoCategoryStillLoad()
+    {
+        var sample = new { id = "v1", type = "1", video_url = "v.mp4", cover_url = "c.png", resource_name = "r", sort_no = "1", hot_value = "9", example_text = "", cat_id = "1", name = "样片一", belong_type = "2", sampleid = "" };
+        using var backend = AccountTests.OldStack(call => (string)call.Body["cmd"] switch
+        {
+            "GetVideoResourceTypePlus" => new { status = "0", data = new[] { new { id = "1", name = "漫画", sort_no = "1" } } },
+            "GetVideoResourcePlus" => new { status = "0", data = new[] { new { cat_name = "已下架", list = new[] { sample } }, new { cat_name = "漫画", list = new[] { sample } } } },
+            "GetAnchorDetailTuiWen" => new { status = "0", anchors = new[] { Anchor("a2", "四郎", "12") } },
+            "GetAnchorTypeTuiWen" => new { status = "0", items = new[] { new { id = "t99", name = "方言", type = "99", tag = "" }, new { id = "t12", name = "男声", type = "12", tag = "" } } },
+            _ => new { status = "1" },
+        });
+        UserInfo.UpdateSettingString("collection", "");
+
+        var workspace = new TwCommonViewModel();
+        var voices = new TwAnchorViewModel();
+        await PaintingTests.Until(() => workspace.sampleTypeList.Count == 1 && workspace.sampleTypeList[0].VideoSampleTypeDataList.Count == 1 && voices.AnchorTpyesDatas.Count == 3);
+        Assert.Empty(voices.AnchorTpyesDatas[1].anchorDatas);
+        Assert.Equal("a2", voices.AnchorTpyesDatas[2].anchorDatas.Single().id);
+    }
 }
