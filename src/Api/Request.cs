@@ -539,9 +539,8 @@ namespace daltelor.Api
 
                 if (key == "1070")
                 {
-                    string aa = DesUtil.Decrypt(result_["data"].ToString(), "sqx" + key + "w");
-                    JObject bb = (JObject)JsonConvert.DeserializeObject(aa);
-                    return bb;
+                    string decrypted = DesUtil.Decrypt(result_["data"].ToString(), "sqx" + key + "w");
+                    return (JObject)JsonConvert.DeserializeObject(decrypted);
                 }
 
                 if (result_["code"].ToString() != "200")

@@ -24,11 +24,11 @@ namespace daltelor.ViewModels
         public ObservableCollection<CreationTypeModel> ArticleName { get; set; } = new ObservableCollection<CreationTypeModel>();
         public ObservableCollection<TypeModel> TypeList { get; set; } = new ObservableCollection<TypeModel>();
         public ObservableCollection<OriModel> SelectContent { get; set; } = new ObservableCollection<OriModel>();
-        JArray sArray = new JArray();
+        JArray articleTypeArray = new JArray();
         public OriginalSetViewModel()
         {
-            // initTemplate is async void and fills sArray only after its request returns, so other
-            // steps in the constructor must not read sArray.
+            // initTemplate is async void and fills articleTypeArray only after its request returns, so other
+            // steps in the constructor must not read articleTypeArray.
             initTemplate();
             initSelect();
             InitTypeList();
@@ -59,8 +59,7 @@ namespace daltelor.ViewModels
             JObject param = new JObject();
             param.Add("content", "wirteSetting");
 
-            JObject result = new JObject();
-            result = await RequestApi.GetDictInfo(param);
+            JObject result = await RequestApi.GetDictInfo(param);
             if (result != null)
             {
 
@@ -68,11 +67,11 @@ namespace daltelor.ViewModels
                 {
                     // The "data" field holds JSON encoded as a string, so it is parsed a second
                     // time to reach style, reader and articleType.
-                    JObject aa = (JObject)JsonConvert.DeserializeObject(result["data"].ToString());
+                    JObject data = (JObject)JsonConvert.DeserializeObject(result["data"].ToString());
 
-                    JArray styleArray = (JArray)aa["style"];
-                    JArray readerArray = (JArray)aa["reader"];
-                    sArray = (JArray)aa["articleType"];
+                    JArray styleArray = (JArray)data["style"];
+                    JArray readerArray = (JArray)data["reader"];
+                    articleTypeArray = (JArray)data["articleType"];
 
                     insertData(styleArray, readerArray);
                 }
@@ -133,16 +132,16 @@ namespace daltelor.ViewModels
         private void inserTypeName()
         {
 
-            for (int i = 0; i < sArray.Count; i++)
+            for (int i = 0; i < articleTypeArray.Count; i++)
             {
                 bool ischecked;
-                JObject jj = (JObject)sArray[i];
+                JObject articleType = (JObject)articleTypeArray[i];
                 // Only the first article type starts checked, and only its template names are
                 // loaded at startup; its first name becomes APP.ArticleString.
                 if (i == 0)
                 {
                     ischecked = true;
-                    JArray alist = (JArray)jj["list"];
+                    JArray alist = (JArray)articleType["list"];
                     for (int j = 0; j < alist.Count; j++)
                     {
                         bool jischecked = true;
@@ -154,14 +153,14 @@ namespace daltelor.ViewModels
                         {
                             jischecked = false;
                         }
-                        ArticleName.Add(new CreationTypeModel(j, jischecked, jj["id"].ToString(), alist[j].ToString(), ""));
+                        ArticleName.Add(new CreationTypeModel(j, jischecked, articleType["id"].ToString(), alist[j].ToString(), ""));
                     }
                 }
                 else
                 {
                     ischecked = false;
                 }
-                ArticleType.Add(new OriginalModel(i, jj["name"].ToString(), jj["id"].ToString(), jj["content"].ToString(), jj["list"].ToArray(), ischecked));
+                ArticleType.Add(new OriginalModel(i, articleType["name"].ToString(), articleType["id"].ToString(), articleType["content"].ToString(), articleType["list"].ToArray(), ischecked));
 
             }
 

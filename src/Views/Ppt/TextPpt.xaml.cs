@@ -472,15 +472,15 @@ namespace daltelor.Views.Ppt
                 String aes = AES256Util.EncryptWithAES("15053", APP.AppId, timesStamp, nobody.ToString());
                 // The encrypted string is URL-encoded because it goes into a query parameter.
                 String newUserinfo = HttpUtility.UrlEncode(aes, System.Text.Encoding.UTF8);
-                string temp = APP.PptWebUrl;//PPTtask页面地址
+                string pageUrl = APP.PptWebUrl;//PPTtask页面地址
                 string userinfo = "?newUserinfo=" + newUserinfo;
                 string appId = "&appid=" + APP.AppId;
                 string platform = "&platform=win";
                 string vipStatus = "&vipStatus=" + UserInfo.GetSettingString("vipstatus");
                 string typeStr = "&type=" + 0;
                 string t = "&t=" + timesStamp;
-                String url = temp + userinfo + appId + platform + vipStatus + typeStr + t;
-                Console.WriteLine("url：" + temp);
+                String url = pageUrl + userinfo + appId + platform + vipStatus + typeStr + t;
+                Console.WriteLine("url：" + pageUrl);
                 webView.CoreWebView2.Navigate(url);
                 preSelect.Visibility = Visibility.Hidden;
                 PPTOutline.Visibility = Visibility.Hidden;

@@ -76,16 +76,16 @@ namespace daltelor.Views.Tw
 		private void Collection(object sender, RoutedEventArgs e)
 		{
 			var dubbingAnchorModel = (sender as FrameworkElement)!.DataContext as TwDubbingAnchorModel;
-			var test = (TwAnchorViewModel)this.DataContext;
-			test.Collection(dubbingAnchorModel);
+			var viewModel = (TwAnchorViewModel)this.DataContext;
+			viewModel.Collection(dubbingAnchorModel);
 		}
 
 		private void NonCollection(object sender, RoutedEventArgs e)
 		{
 			// 获取按钮点击对象
 			var dubbingAnchorModel = (sender as FrameworkElement)!.DataContext as TwDubbingAnchorModel;
-			var test = (TwAnchorViewModel)this.DataContext;
-			test.CancelCollection(dubbingAnchorModel);
+			var viewModel = (TwAnchorViewModel)this.DataContext;
+			viewModel.CancelCollection(dubbingAnchorModel);
 		}
 		
 		/// <summary>

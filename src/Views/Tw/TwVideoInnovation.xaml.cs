@@ -1287,21 +1287,17 @@ namespace daltelor.Views.Tw
                         MessageBox.Show("请选择素材");
                         return;
                     }
-                    List<String> aa = new List<String>();
-                    aa.Add(_localVideo_type_2);
-                    JArray bb = JArray.FromObject(aa);
-
-                    param.Add("videoUrl", bb);
+                    List<String> urls = new List<String>();
+                    urls.Add(_localVideo_type_2);
+                    param.Add("videoUrl", JArray.FromObject(urls));
                 }
                 else
                 {
-                    List<String> aa = new List<String>();
+                    List<String> urls = new List<String>();
                     // The preset material comes from _videoMaterialModel, which the material radios
                     // and the mix-cut dialog delegate set.
-                    aa.Add(_videoMaterialModel.template_url);
-                    JArray bb = JArray.FromObject(aa);
-
-                    param.Add("videoUrl", bb);
+                    urls.Add(_videoMaterialModel.template_url);
+                    param.Add("videoUrl", JArray.FromObject(urls));
                 }
             }
             else if (_materialType_type_2 == "1")
@@ -1416,19 +1412,17 @@ namespace daltelor.Views.Tw
                         MessageBox.Show("请选择素材");
                         return;
                     }
-                    List<String> aa = new List<String>();
-                    aa.Add(_localVideo_type_3);
-                    JArray bb = JArray.FromObject(aa);
-                    param.Add("url", bb);
+                    List<String> urls = new List<String>();
+                    urls.Add(_localVideo_type_3);
+                    param.Add("url", JArray.FromObject(urls));
                 }
                 else
                 {
-                    List<String> aa = new List<String>();
+                    List<String> urls = new List<String>();
                     // As in mode 2, the preset material comes from _videoMaterialModel, which the
                     // material radios and the mix-cut dialog set.
-                    aa.Add(_videoMaterialModel.template_url);
-                    JArray bb = JArray.FromObject(aa);
-                    param.Add("url", bb);
+                    urls.Add(_videoMaterialModel.template_url);
+                    param.Add("url", JArray.FromObject(urls));
                 }
             }
             else if (_materialType_type_3 == "1")
