@@ -44,7 +44,7 @@ namespace daltelor.UserComponent
         /// Discount amount in yuan taken from APP.Coupon; 0 means no discount. It is subtracted
         /// only from the plan with index 0.
         /// </summary>
-        public int papuo { get; set; }
+        public int couponDiscount { get; set; }
 
         public bool isValidCoupon { get; set; }
 
@@ -62,7 +62,7 @@ namespace daltelor.UserComponent
             model = new VipViewModel();
             this.DataContext = model;
             isWxPay = 0;//0 代表微信，1代表阿里
-            papuo = 0; //优惠券
+            couponDiscount = 0; //优惠券
             dseconds = Tools.GetTimeStamp(false); //毫秒值计数器
 
             this.Loaded += VipView_Loaded;
@@ -84,9 +84,9 @@ namespace daltelor.UserComponent
                 info = model.VipInfoModels[0];
                 SelectedLifetime();
             }
-            // RefreshUI must run before ClickPay reads papuo and isValidCoupon. ClickPay calls it
-            // again, so this first call fills in the prices even when there is no user and
-            // ClickPay returns early.
+            // RefreshUI must run before ClickPay reads couponDiscount and isValidCoupon. ClickPay
+            // calls it again, so this first call fills in the prices even when there is no user
+            // and ClickPay returns early.
             RefreshUI();
             selectProductIndex = info.index;
             ClickPay();
@@ -186,9 +186,9 @@ namespace daltelor.UserComponent
             else
             {
                 vipInfo.Text = "您还不是会员哦！";
-                if (papuo > 0)
+                if (couponDiscount > 0)
                 {
-                    chargeActivity.Text = "新人限时优惠" + papuo.ToString() + "元";
+                    chargeActivity.Text = "新人限时优惠" + couponDiscount.ToString() + "元";
                     noCoupon.Visibility = Visibility.Collapsed;
                     showCoupon.Visibility = Visibility.Visible;
                 }
@@ -244,7 +244,7 @@ namespace daltelor.UserComponent
                 string showCouponString = UserInfo.GetSettingString("ShowCoupon");
                 if (showCouponString != null && showCouponString.Equals("1"))
                 {
-                    papuo = APP.Coupon;
+                    couponDiscount = APP.Coupon;
                     // Only the first plan (index 0) gets the discount. Example: realprice "98"
                     // with a 20 coupon shows 78.
                     if (info.index == 0)
@@ -252,7 +252,7 @@ namespace daltelor.UserComponent
                         couponView.Visibility = Visibility.Visible;
                         // Takes the price from VipInfoModels[0], not from info. This matches only
                         // while the index-0 plan is VipInfoModels[0].
-                        price.Text = (double.Parse(model.VipInfoModels[0].realprice) - papuo).ToString();
+                        price.Text = (double.Parse(model.VipInfoModels[0].realprice) - couponDiscount).ToString();
                         isValidCoupon = true;
                     }
                     else
@@ -261,7 +261,7 @@ namespace daltelor.UserComponent
                         price.Text = double.Parse(info.realprice).ToString();
                         isValidCoupon = false;
                     }
-                    chargeActivity.Text = "新人限时优惠" + papuo.ToString() + "元";
+                    chargeActivity.Text = "新人限时优惠" + couponDiscount.ToString() + "元";
                     noCoupon.Visibility = Visibility.Collapsed;
                     showCoupon.Visibility = Visibility.Visible;
                     CouponValue.Text = APP.Coupon.ToString() ?? "";
@@ -269,7 +269,7 @@ namespace daltelor.UserComponent
                 }
                 else
                 {
-                    papuo = 0;
+                    couponDiscount = 0;
                     noCoupon.Visibility = Visibility.Visible;
                     showCoupon.Visibility = Visibility.Collapsed;
                     couponView.Visibility = Visibility.Collapsed;
@@ -279,7 +279,7 @@ namespace daltelor.UserComponent
             }
             else
             {
-                papuo = 0;
+                couponDiscount = 0;
                 noCoupon.Visibility = Visibility.Visible;
                 showCoupon.Visibility = Visibility.Collapsed;
                 couponView.Visibility = Visibility.Collapsed;
@@ -406,7 +406,8 @@ namespace daltelor.UserComponent
         //获取支付信息
         private async void ClickPay()
         {
-            // Sets papuo and isValidCoupon, which the price and coupoid parameter below depend on.
+            // Sets couponDiscount and isValidCoupon, which the price and coupoid parameter below
+            // depend on.
             RefreshUI();//刷新UI
             JObject param = new JObject();
             int price;
@@ -414,7 +415,7 @@ namespace daltelor.UserComponent
             {
                 // Tools.GetInt turns realprice into an integer. This local price is never sent;
                 // the server gets only productid and the optional coupoid.
-                price = Tools.GetInt(info.realprice) - papuo;
+                price = Tools.GetInt(info.realprice) - couponDiscount;
             }
             else
             {
@@ -620,15 +621,15 @@ namespace daltelor.UserComponent
         /// </summary>
         private void RefreshVipPrice()
         {
-            // Same rule as RefreshUI, but it reads papuo as it is now, so papuo must already be
-            // set by RefreshUI.
+            // Same rule as RefreshUI, but it reads couponDiscount as it is now, so couponDiscount
+            // must already be set by RefreshUI.
             if (info.index == 0)
             {
                 // 有优惠时显示优惠区域
-                if (papuo != 0)
+                if (couponDiscount != 0)
                 {
                     couponView.Visibility = Visibility.Visible;
-                    price.Text = (double.Parse(model.VipInfoModels[0].realprice) - papuo).ToString();
+                    price.Text = (double.Parse(model.VipInfoModels[0].realprice) - couponDiscount).ToString();
                 }
                 else
                 {
