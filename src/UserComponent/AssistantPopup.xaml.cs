@@ -48,7 +48,7 @@ namespace daltelor.UserComponent
             InitializeComponent();
             this.Loaded += AssistantPopup_Loaded;
             // Streamed chunks arrive through this static event.
-            NewRequest.MyEvent140122 += new NewRequest.MyDelegate(MyClass_MyEvent);
+            NewRequest.MyEvent140122 += new NewRequest.MyDelegate(ReceiveChunk);
         }
 
 
@@ -71,7 +71,7 @@ namespace daltelor.UserComponent
 
         }
 
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
 
 

@@ -38,7 +38,7 @@ namespace daltelor.UserComponent
             this.Loaded += AssistantPopup_Loaded;
             // Subscribes to a static event and never unsubscribes, so this instance stays
             // reachable for as long as the event holder is.
-            Api.NewRequest.MyEvent140121 += MyClass_MyEvent;
+            Api.NewRequest.MyEvent140121 += ReceiveChunk;
         }
 
         private void AssistantPopup_Loaded(object sender, RoutedEventArgs e)
@@ -51,7 +51,7 @@ namespace daltelor.UserComponent
             SendBtn.Visibility = Visibility.Visible;
             SendLoading.Visibility = Visibility.Collapsed;
         }
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
             // The message marking used-up uses opens the VIP page for non-VIP users; the text is
             // still appended to the answer.

@@ -44,7 +44,7 @@ namespace daltelor.Views
             InitializeComponent();
             // Streamed reply chunks arrive through this event, not through the return value of the
             // request.
-            NewRequest.MyEvent14012 += MyClass_MyEvent;
+            NewRequest.MyEvent14012 += ReceiveChunk;
             this.Loaded += AiQuiz_Loaded;
         }
 
@@ -174,7 +174,7 @@ namespace daltelor.Views
         /// A chunk containing "次数已用" opens the membership page for non-VIP users. It is still
         /// appended to the reply.
         /// </summary>
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
             if(message.Contains("次数已用") && UserInfo.GetSettingString("vipstatus") != "1") 
             {

@@ -40,16 +40,16 @@ namespace daltelor.Views
         {
             InitializeComponent();
             assistantModel = model;
-            NewRequest.MyEvent14013 += MyClass_MyEvent;
+            NewRequest.MyEvent14013 += ReceiveChunk;
             Loaded += (s, e) =>
             {
-                NewRequest.MyEvent14013 -= MyClass_MyEvent;
-                NewRequest.MyEvent14013 += MyClass_MyEvent;
+                NewRequest.MyEvent14013 -= ReceiveChunk;
+                NewRequest.MyEvent14013 += ReceiveChunk;
                 if (isResult) timer?.Start();
             };
             Unloaded += (s, e) =>
             {
-                NewRequest.MyEvent14013 -= MyClass_MyEvent;
+                NewRequest.MyEvent14013 -= ReceiveChunk;
                 timer?.Stop();
             };
             // Starts the opening exchange as soon as the page is built.
@@ -148,7 +148,7 @@ namespace daltelor.Views
                 Growl.Warning("服务器超时，请联系客服或稍后重试", "");
             }
         }
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
 			if (message.Contains("次数已用") && UserInfo.GetSettingString("vipstatus") != "1")
 			{

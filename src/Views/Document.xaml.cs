@@ -1115,9 +1115,9 @@ namespace daltelor.Views
             result = "";
             isResult = false;
             currentIndex = 0;
-            // The returned value is not used; the text arrives through `MyClass_MyEvent` while the
+            // The returned value is not used; the text arrives through `ReceiveChunk` while the
             // stream runs.
-            string results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
+            string results = await NewRequestApi.magicChatStream(param, ReceiveChunk);
             
         }
 
@@ -1126,7 +1126,7 @@ namespace daltelor.Views
         /// The handler touches UI elements directly, so it relies on the event being raised on the
         /// UI thread.
         /// </summary>
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
            
             // The mask is hidden on every chunk, not just the first, which costs nothing after the

@@ -37,7 +37,7 @@ namespace daltelor.Views
             this.DataContext = viewModel;
             // Subscribes to a static event and never unsubscribes, so a new page instance keeps
             // the old handler alive and each instance receives every chunk.
-            NewRequest.MyEvent14019 += new MyDelegate(MyClass_MyEvent);
+            NewRequest.MyEvent14019 += new MyDelegate(ReceiveChunk);
             Loaded += Original_Loaded;
         }
 
@@ -108,7 +108,7 @@ namespace daltelor.Views
 
         /// <summary>
         /// Resets the reveal state before the request, since the reply arrives later through
-        /// MyClass_MyEvent and not through the awaited result.
+        /// ReceiveChunk and not through the awaited result.
         /// </summary>
         private async void SeniorWyc(string text, string type)
         {
@@ -142,7 +142,7 @@ namespace daltelor.Views
             }
         }
 
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
             // Hides the loading overlay on every chunk, so it stays visible only until the first
             // piece of the reply arrives.

@@ -2204,9 +2204,9 @@ namespace daltelor.Views.Ai
             result = "";
             isResult = false;
             currentIndex = 0;
-            // The returned value is not used. The generated text arrives through MyClass_MyEvent,
+            // The returned value is not used. The generated text arrives through ReceiveChunk,
             // and the timer started below reveals it as it comes in.
-            var results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
+            var results = await NewRequestApi.magicChatStream(param, ReceiveChunk);
             StartAnmiton();
         }
 
@@ -2214,7 +2214,7 @@ namespace daltelor.Views.Ai
         /// This handles each streamed chunk raised through NewRequest.MyEvent14038 for the request
         /// this page started; StratMake hands it to magicChatStream for that request only.
         /// </summary>
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
             // The loading mask is hidden on the first chunk, so the user sees the typing start
             // instead of the spinner.

@@ -52,7 +52,7 @@ namespace daltelor.Views.Ppt
 			webView.WebMessageReceived += WebView_WebMessageReceived;
 			// Subscribes to a static event and is never unsubscribed, so the event keeps this
 			// control alive and feeds it outline pushes.
-			Api.NewRequest.PptEvent2 += MyClass_MyEvent;
+			Api.NewRequest.PptEvent2 += ReceiveChunk;
 			Loaded += CreateDocument_Loaded;
 		}
 
@@ -291,7 +291,7 @@ namespace daltelor.Views.Ppt
 				param.Add("plugins", plugins);
 				param.Add("needtree", false);
 				// Clearing here empties the bound outline before the new stream starts filling it
-				// through MyClass_MyEvent.
+				// through ReceiveChunk.
 				pptOutlineModelList.Clear();
 				await Api.NewRequestApi.outlinePluginStream(param, "ppt2");
 				isSummaryGenerating = false;
@@ -299,7 +299,7 @@ namespace daltelor.Views.Ppt
 		}
 
 		//界面反馈
-		private void MyClass_MyEvent(JObject result)
+		private void ReceiveChunk(JObject result)
 		{
 			// Handles every push from the outline stream. Codes 420, 417 and any other non-200
 			// code end generation and set outlineResult to false. A 200 message with type "id",

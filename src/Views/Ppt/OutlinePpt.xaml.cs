@@ -54,7 +54,7 @@ namespace daltelor.Views.Ppt
             // The handler is attached to a static event, so it receives every message of the
             // outline stream (id, stream chunks, terminate) and the error codes, on the thread
             // that raises it.
-            NewRequest.PptEvent4 += new NewRequest.PptDelegate(MyClass_MyEvent);
+            NewRequest.PptEvent4 += new NewRequest.PptDelegate(ReceiveChunk);
             this.Loaded += OutlinePpt_Loaded;
         }
 
@@ -104,7 +104,7 @@ namespace daltelor.Views.Ppt
             await NewRequestApi.getStreamOutlineByOutline(param, "ppt4");
         }
 
-        private void MyClass_MyEvent(Newtonsoft.Json.Linq.JObject result)
+        private void ReceiveChunk(Newtonsoft.Json.Linq.JObject result)
         {
             // Code 420 means a usage limit was hit. A non-VIP user whose message reports the quota
             // as used up is sent to the VIP page instead of seeing the text.

@@ -38,7 +38,7 @@ namespace daltelor.Views.Ppt
             DataContext = new PptTemplateViewModel();//数据源中的viewmodel赋值为它
             pptOutlineModelList = new ObservableCollection<PptOutlineModel>();
             this.webView.WebMessageReceived += WebView_WebMessageReceived;
-            NewRequest.PptEvent5 += MyClass_MyEvent;//订阅事件
+            NewRequest.PptEvent5 += ReceiveChunk;//订阅事件
             //事件绑定
             this.Loaded += new RoutedEventHandler(PptTemplate_Loaded);
             //离开页面时
@@ -258,7 +258,7 @@ namespace daltelor.Views.Ppt
             pptOutlineModelList.Clear();
             await NewRequestApi.getStreamOutline(param, "ppt5");
         }
-        private void MyClass_MyEvent(JObject result)
+        private void ReceiveChunk(JObject result)
         {
             if (result["code"].ToString() == "420")
             {

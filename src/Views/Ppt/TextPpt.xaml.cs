@@ -42,8 +42,8 @@ namespace daltelor.Views.Ppt
             //webView加载完成后事件
             webView.WebMessageReceived += WebView_WebMessageReceived;
             // This subscribes to a static event. Streamed outline chunks for "ppt3" arrive in
-            // MyClass_MyEvent for as long as this instance stays subscribed.
-            NewRequest.PptEvent3 += MyClass_MyEvent;
+            // ReceiveChunk for as long as this instance stays subscribed.
+            NewRequest.PptEvent3 += ReceiveChunk;
             Loaded += TextPpt_Loaded;
         }
 
@@ -68,7 +68,7 @@ namespace daltelor.Views.Ppt
         private async void CreateOutLine(object sender, MouseButtonEventArgs e)
         {
             // Every early return below closes the loading overlay first. On success it stays open
-            // until the first streamed chunk reaches MyClass_MyEvent.
+            // until the first streamed chunk reaches ReceiveChunk.
             _mainWindow.ShowLoading();
             if (UserInfo.GetSettingString("userid") == "")
             {
@@ -96,7 +96,7 @@ namespace daltelor.Views.Ppt
         /// <summary>
         /// 请求大纲具体实现
         /// </summary>
-        private void MyClass_MyEvent(JObject result)
+        private void ReceiveChunk(JObject result)
         {
             // Called once per streamed message. The error codes 420, 417 and any other non-200
             // code each stop creation and set pptOutlineCreating back to false, so the Back,

@@ -59,8 +59,8 @@ public partial class SubjectPpt : UserControl
         // 添加loaded事件监听器
         Loaded += WorkSpace_Loaded;
         // Outline results arrive through this static event rather than as the return value of
-        // getStreamOutline; MyClass_MyEvent is called once per message.
-        NewRequest.PptEvent1 += new NewRequest.PptDelegate(MyClass_MyEvent);
+        // getStreamOutline; ReceiveChunk is called once per message.
+        NewRequest.PptEvent1 += new NewRequest.PptDelegate(ReceiveChunk);
     }
 
     private void WorkSpace_Loaded(object sender, RoutedEventArgs e)
@@ -117,7 +117,7 @@ public partial class SubjectPpt : UserControl
     /// Handles one streamed message. Codes 420 and 417 and any other non-200 code end the stream; a
     /// 200 carries a type of "id", "stream" or "terminate".
     /// </summary>
-    private void MyClass_MyEvent(JObject result)
+    private void ReceiveChunk(JObject result)
     {
         if (result["code"].ToString() == "420")
         {

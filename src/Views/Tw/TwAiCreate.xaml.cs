@@ -144,14 +144,14 @@ namespace daltelor.Views.Tw
 
             // 使用异步方法获取结果
          
-            string results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
+            string results = await NewRequestApi.magicChatStream(param, ReceiveChunk);
         }
 
         /// <summary>
         /// The first chunk hides the loading overlay; each chunk is appended to result and the
         /// timer catches up on its own.
         /// </summary>
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
             _mainWindow._loading.Visibility = Visibility.Collapsed;
             // A quota message opens the VIP page but is still appended to the output.

@@ -130,13 +130,13 @@ namespace daltelor.Views.Tw
 
             // 使用异步方法获取结果
 
-            string results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
+            string results = await NewRequestApi.magicChatStream(param, ReceiveChunk);
         }
         /// <summary>
         /// Hides loading on the first chunk, opens VIP on a quota message, appends, and starts
         /// typing once per stream.
         /// </summary>
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
             _mainWindow._loading.Visibility = Visibility.Collapsed;
             if (message.Contains("次数已用") && UserInfo.GetSettingString("vipstatus") != "1")

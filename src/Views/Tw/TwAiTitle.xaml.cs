@@ -75,7 +75,7 @@ namespace daltelor.Views.Tw
         }
         /// <summary>
         /// The answer itself does not come from the awaited return value; it arrives in pieces
-        /// through MyClass_MyEvent.
+        /// through ReceiveChunk.
         /// </summary>
         private async void StartConvert(object sender, MouseButtonEventArgs e)
         {
@@ -113,14 +113,14 @@ namespace daltelor.Views.Tw
             outputText.Text = "";
             result = "";
             currentIndex = 0;
-            string results = await NewRequestApi.magicChatStream(param, MyClass_MyEvent);
+            string results = await NewRequestApi.magicChatStream(param, ReceiveChunk);
         }
 
 
         /// <summary>
         /// Every chunk is appended, even a quota message, so that text is also shown to the user.
         /// </summary>
-        private void MyClass_MyEvent(string message)
+        private void ReceiveChunk(string message)
         {
             _mainWindow._loading.Visibility = Visibility.Hidden;
             if (message.Contains("次数已用") && UserInfo.GetSettingString("vipstatus") != "1")
