@@ -438,23 +438,23 @@ namespace daltelor.Api
                 // AW-200100 lists the flagged texts, separated by two spaces, before the message.
                 if (jobject["code"].ToString().Equals("AW-200100"))
                 {
-                    string res2 = "";
+                    string illegalTexts = "";
 
                     JArray arrayData = (JArray)jobject["data"]["illegalTexts"];
                     for (int j = 0; j < arrayData.Count; j++)
                     {
-                        res2 = res2 + arrayData[j].ToString() + "  ";
+                        illegalTexts = illegalTexts + arrayData[j].ToString() + "  ";
                     }
 
                     var messageStr = jobject["msg"].ToString();
                     if (messageStr.Length > 0)
                     {
-                        string res1 = "[" + res2 + "]" + messageStr + "|";
-                        TriggerEvent(res1, key);
+                        string notice = "[" + illegalTexts + "]" + messageStr + "|";
+                        TriggerEvent(notice, key);
                     }
                     else
                     {
-                        TriggerEvent("包含敏感词" + res2 + "|", key);
+                        TriggerEvent("包含敏感词" + illegalTexts + "|", key);
                     }
 
                     return "";

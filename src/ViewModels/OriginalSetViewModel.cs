@@ -116,14 +116,14 @@ namespace daltelor.ViewModels
         {
             foreach (var obj in styleArray)
             {
-                string a = (string)obj;
+                string style = (string)obj;
                 // Every style and reader preset is created checked with index 0.
-                StyleContent.Add(new CreationTypeModel(0, true, "0", a, ""));
+                StyleContent.Add(new CreationTypeModel(0, true, "0", style, ""));
             }
             foreach (var obj in readerArray)
             {
-                string a = (string)obj;
-                ReaderContent.Add(new CreationTypeModel(0, true, "0", a, ""));
+                string reader = (string)obj;
+                ReaderContent.Add(new CreationTypeModel(0, true, "0", reader, ""));
             }
 
             inserTypeName();
