@@ -196,15 +196,7 @@ namespace daltelor.UserComponent
         /// <returns></returns>
         public ImageSource GetQRCodeImage(string url)
         {
-            QRCodeGenerator qrGenerator = new QRCodeGenerator();
-            QRCodeData qrData = qrGenerator.CreateQrCode(url, QRCodeGenerator.ECCLevel.Q);
-            var qrCode = new QRCoder.QRCode(qrData);
-            var bm = qrCode.GetGraphic(100, System.Drawing.Color.Black, System.Drawing.Color.White, null, 15, 6, true);
-            var hBitmap = bm.GetHbitmap();
-            var imgSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-            CreateEr.DeleteObject(hBitmap);
-            bm.Dispose();
-            return imgSource;
+            return CreateEr.Create(url);
         }
 
         private async Task<JObject> GetWxLoginQrcode()

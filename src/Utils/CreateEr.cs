@@ -12,7 +12,7 @@ namespace daltelor.Utils
     internal class CreateEr
     {
         [DllImport("gdi32.dll")]
-        internal static extern bool DeleteObject(IntPtr hObject);
+        private static extern bool DeleteObject(IntPtr hObject);
         public static ImageSource Create(string url)
 
         {
