@@ -812,6 +812,13 @@ namespace daltelor.Views.Ppt
 			}
 			catch (Exception e)
 			{
+				_mainWindow.CloseWebView2Loading();
+				// Only a missing runtime leaves CoreWebView2 null; any other error is shown as it is.
+				if (webView.CoreWebView2 != null)
+				{
+					MessageBox.Show(e.Message);
+					return;
+				}
 				MessageBoxResult result = MessageBox.Show("WebView缺少运行时环境，去下载MicrosoftEdgeWebview2Setup.exe安装文件", "提示", MessageBoxButton.YesNo);
 				if (result == MessageBoxResult.Yes)
 				{

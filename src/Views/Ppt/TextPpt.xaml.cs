@@ -487,8 +487,15 @@ namespace daltelor.Views.Ppt
                 PPTTemplate.Visibility = Visibility.Hidden;
                 PPTResult.Visibility = Visibility.Visible;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _mainWindow.CloseWebView2Loading();
+                // Only a missing runtime leaves CoreWebView2 null; any other error is shown as it is.
+                if (webView.CoreWebView2 != null)
+                {
+                    MessageBox.Show(ex.Message);
+                    return;
+                }
                 MessageBoxResult msgResult = MessageBox.Show("WebView缺少运行时环境，去下载MicrosoftEdgeWebview2Setup.exe安装文件", "提示", MessageBoxButton.OK);
                 if (msgResult == MessageBoxResult.OK)
                 {

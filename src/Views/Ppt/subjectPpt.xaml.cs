@@ -503,8 +503,15 @@ public partial class SubjectPpt : UserControl
             PPTTemplate.Visibility = Visibility.Hidden;
             PPTResult.Visibility = Visibility.Visible;
         }
-        catch (System.Exception)
+        catch (System.Exception ex)
         {
+            _mainWindow.CloseWebView2Loading();
+            // Only a missing runtime leaves CoreWebView2 null; any other error is shown as it is.
+            if (webView.CoreWebView2 != null)
+            {
+                MessageBox.Show(ex.Message);
+                return;
+            }
             MessageBoxResult result = MessageBox.Show("WebView缺少运行时环境，去下载MicrosoftEdgeWebview2Setup.exe安装文件", "提示", MessageBoxButton.OKCancel);
             if (result == MessageBoxResult.OK)
             {
